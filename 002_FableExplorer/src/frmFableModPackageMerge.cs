@@ -1,0 +1,110 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Fable.Archives;
+using Fable.ContentManagement;
+using System.IO;
+
+namespace FableExplorer
+{
+    public partial class frmFableModPackageMerge : Form
+    {
+        private int items = 0;
+        public frmFableModPackageMerge()
+        {
+            InitializeComponent();
+        }
+        private void frmFableModPackageMerge_DragEnter(object sender,
+                              System.Windows.Forms.DragEventArgs e)
+        {
+            e.Effect = DragDropEffects.All;
+        }
+        private void frmFableModPackageMerge_DragDrop(Object sender, DragEventArgs e)
+        {
+
+            Array dataArray = (Array)e.Data.GetData(DataFormats.FileDrop);
+            // Only the first path of a drop is taken.
+            string dataString = dataArray.GetValue(0).ToString();
+            if (dataString.Contains(".fmp"))
+            {
+                lvFileNames.Items.Add(dataString);
+                items++;
+                // Merging needs at least two packages.
+                if(items > 1)
+                {
+                    btnMerge.Enabled = true;
+                }
+            }
+        }
+
+        private void btnClose_Click(object sender, EventArgs e)
+        {
+            this.Close();
+            this.Dispose();
+        }
+
+        private void btnMerge_Click(object sender, EventArgs e)
+        {
+            SaveFileDialog save = new SaveFileDialog();
+            save.Filter = "Fable Mod Package|*.fmp";
+            if (save.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
+            string file = save.FileName;
+            BackupFiles bf = new BackupFiles();
+            Fable.ContentManagement.FableModPackage mod = new Fable.ContentManagement.FableModPackage();
+            for (int i = 0; i < items; i++)
+            {
+                string dir = Path.GetDirectoryName(lvFileNames.Items[i].Text);
+                string fileName = Path.GetFileName(lvFileNames.Items[i].Text);
+                // GetDirectoryName gives an empty string for a bare file name, so the current
+                // directory is searched instead.
+                if (dir == "")
+                {
+                    dir = System.IO.Directory.GetCurrentDirectory();
+                }
+                // The file name is used as a search pattern, so it can match several files; each
+                // one ending in .fmp is merged.
+                string[] files = Directory.GetFiles(dir, fileName);
+                // Check for decompression.
+                if (bf.checkCompression(lvFileNames.Items[i].Text))
+                {
+                    // This must run before the loop below opens the package from the same path.
+                    bf.decompressFMP(lvFileNames.Items[i].Text);
+                }
+                for (int y = 0; y < files.Length; y++)
+                {
+                    if (files[y].EndsWith(".fmp"))
+                    {
+                        Fable.ContentManagement.FableModPackage split2 = new Fable.ContentManagement.FableModPackage(files[y]);
+                        for (int x = 0; x < split2.Archive.Count; x++)
+                        {
+                            // Banks are matched by name, so entries from every package with that
+                            // bank name are appended to one bank.
+                            Fable.Archives.BIGBank bank = (Fable.Archives.BIGBank)mod.Archive.FindBankByName(split2.Archive[x].Name);
+                            if (bank == null)
+                            {
+                                // A new bank keeps the source bank's ID and block size.
+                                bank = new Fable.Archives.BIGBank(split2.Archive[x].Name, split2.Archive[x].ID, split2.Archive[x].BlockSize, mod.Archive);
+
+                            }
+                            for (int xx = 0; xx < split2.Archive[x].EntryCount; xx++)
+                            {
+                                bank.AddEntry(new Fable.Archives.AssetEntry(split2.Archive[x].get_Entries(xx), bank));
+                            }
+                        }
+                    }
+                }
+            }
+            mod.Save(file);
+            DialogResult result = MessageBox.Show("Do you want to compress this Fable Mod Package?", "Compress?", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            if (result == System.Windows.Forms.DialogResult.Yes)
+            {
+                // Compression runs on the file already saved.
+                bf.compressFMP(file);
+            }
+        }
+    }
+}
