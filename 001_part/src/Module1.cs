@@ -34,86 +34,66 @@ internal partial class Module1
     [FixedAddressValueType]
     internal static int _ref_count;
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void delete(void* pointer);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void* @new(uint size);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern sbyte* strcpy(sbyte* destination, sbyte* source);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern uint strlen(sbyte* text);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern char* wcscpy(char* destination, char* source);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern uint wcslen(char* text);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void* memcpy(void* destination, void* source, uint count);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern _D3DXFRAME* D3DXFrameFind(_D3DXFRAME* pFrameRoot, sbyte* name);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXMatrixDecompose(D3DXVECTOR3* pOutScale, D3DXQUATERNION* pOutRotation, D3DXVECTOR3* pOutTranslation, D3DXMATRIX* pM);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern D3DXMATRIX* D3DXMatrixRotationQuaternion(D3DXMATRIX* pOut, D3DXQUATERNION* pQ);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXCreateKeyframedAnimationSet(sbyte* pName, double ticksPerSecond, _D3DXPLAYBACK_TYPE playback, uint numAnimations, uint numCallbackKeys, _D3DXKEY_CALLBACK* pCallbackKeys, ID3DXKeyframedAnimationSet** ppAnimationSet);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXCreateAnimationController(uint maxNumMatrices, uint maxNumAnimationSets, uint maxNumTracks, uint maxNumEvents, ID3DXAnimationController** ppAnimController);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void* memset(void* destination, int value, uint count);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern double fabs(double value);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int strcmp(sbyte* first, sbyte* second);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern D3DXMATRIX* D3DXMatrixInverse(D3DXMATRIX* pOut, float* pDeterminant, D3DXMATRIX* pM);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern D3DXMATRIX* D3DXMatrixTransformation(D3DXMATRIX* pOut, D3DXVECTOR3* pScalingCenter, D3DXQUATERNION* pScalingRotation, D3DXVECTOR3* pScaling, D3DXVECTOR3* pRotationCenter, D3DXQUATERNION* pRotation, D3DXVECTOR3* pTranslation);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern D3DXMATRIX* D3DXMatrixMultiply(D3DXMATRIX* pOut, D3DXMATRIX* pM1, D3DXMATRIX* pM2);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern IDirect3D9* Direct3DCreate9(uint sdkVersion);
 
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern uint crc32(uint crc, byte* buffer, uint length);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void* memmove(void* destination, void* source, uint count);
 
@@ -127,82 +107,63 @@ internal partial class Module1
     public unsafe static extern int __lzo_init_v2(uint version, int shortSize, int intSize, int longSize, int uint32Size, int uintSize, 
         int dictSize, int charPointerSize, int voidPointerSize, int callbackSize);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int strncmp(sbyte* first, sbyte* second, uint count);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern D3DXVECTOR4* D3DXVec4Transform(D3DXVECTOR4* pOut, D3DXVECTOR4* pV, D3DXMATRIX* pM);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXLoadMeshHierarchyFromXA(sbyte* filename, uint meshOptions, IDirect3DDevice9* pDevice, ID3DXAllocateHierarchy* pAlloc, ID3DXLoadUserData* pUserDataLoader, _D3DXFRAME** ppFrameHierarchy, 
         ID3DXAnimationController** ppAnimController);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern D3DXVECTOR3* D3DXVec3Normalize(D3DXVECTOR3* pOut, D3DXVECTOR3* pV);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern D3DXMATRIX* D3DXMatrixTranslation(D3DXMATRIX* pOut, float x, float y, float z);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern D3DXMATRIX* D3DXMatrixRotationZ(D3DXMATRIX* pOut, float angle);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern D3DXMATRIX* D3DXMatrixPerspectiveFovLH(D3DXMATRIX* pOut, float fovY, float aspect, float zNear, float zFar);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern D3DXMATRIX* D3DXMatrixLookAtLH(D3DXMATRIX* pOut, D3DXVECTOR3* pEye, D3DXVECTOR3* pAt, D3DXVECTOR3* pUp);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXSaveMeshHierarchyToFileA(sbyte* filename, uint xFormat, _D3DXFRAME* pFrameRoot, ID3DXAnimationController* pAnimController, ID3DXSaveUserData* pUserDataSaver);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXCreateSkinInfoFVF(uint numVertices, uint fvf, uint numBones, ID3DXSkinInfo** ppSkinInfo);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXCreateMeshFVF(uint numFaces, uint numVertices, uint options, uint fvf, IDirect3DDevice9* pDevice, ID3DXMesh** ppMesh);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern double sqrt(double value);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXDisassembleShader(uint* pShader, int enableColorCode, sbyte* pComments, ID3DXBuffer** ppDisassembly);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXSaveTextureToFileA(sbyte* pDestFile, _D3DXIMAGE_FILEFORMAT destFormat, IDirect3DBaseTexture9* pSrcTexture, tagPALETTEENTRY* pSrcPalette);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXSaveTextureToFileInMemory(ID3DXBuffer** ppDestBuf, _D3DXIMAGE_FILEFORMAT destFormat, IDirect3DBaseTexture9* pSrcTexture, tagPALETTEENTRY* pSrcPalette);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXCreateTextureFromFileInMemoryEx(IDirect3DDevice9* pDevice, void* pSrcData, uint srcDataSize, uint width, uint height, 
         uint mipLevels, uint usage, _D3DFORMAT format, _D3DPOOL pool, uint filter, uint mipFilter, uint colorKey, 
         _D3DXIMAGE_INFO* pSrcInfo, tagPALETTEENTRY* pPalette, IDirect3DTexture9** ppTexture);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int ReadFile(void* hFile, void* lpBuffer, uint numberOfBytesToRead, uint* lpNumberOfBytesRead, _OVERLAPPED* lpOverlapped);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXCreateSprite(IDirect3DDevice9* pDevice, ID3DXSprite** ppSprite);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int D3DXCreateTextureFromFileInMemory(IDirect3DDevice9* pDevice, void* pSrcData, uint srcDataSize, IDirect3DTexture9** ppTexture);
 
@@ -221,54 +182,42 @@ internal partial class Module1
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void* _getFiberPtrId();
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public static extern void _amsg_exit(int errorNumber);
 
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity()]
     public static extern void __security_init_cookie();
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public static extern void Sleep(uint milliseconds);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public static extern void ThrowModuleLoadException(string errorMessage, Exception innerException);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public static extern void ThrowModuleLoadException(string errorMessage);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public static extern void ThrowModuleLoadFailure();
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public static extern void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public static extern void RegisterModuleUninitializer(EventHandler handler);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public static extern void _cexit();
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void* _encode_pointer(void* pointer);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void* _decode_pointer(void* pointer);
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void* _encoded_null();
 
-    [DllImport("", CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
     [MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* exceptionPointers);
 

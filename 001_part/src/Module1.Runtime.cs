@@ -1,0 +1,119 @@
+using System;
+using System.Runtime.InteropServices;
+
+// Start-up and exit state of the native helpers, and the members of Module1 that its own
+// start-up code calls.
+internal partial class Module1
+{
+    internal static bool ea, eb, ec, el;
+    internal static int ed;
+    internal static uint ep;
+    internal static unsafe delegate*<void>* eq;
+    internal static unsafe delegate*<void>* er;
+    internal static uint __native_dllmain_reason = uint.MaxValue;
+    internal static uint __native_vcclrit_reason = uint.MaxValue;
+    internal static __enative_startup_state __native_startup_state;
+
+    // Runs the exit functions registered for this application domain, last first.
+    internal static unsafe void _app_exit_callback()
+    {
+        RunExitList(__onexitbegin_app_domain, __onexitend_app_domain);
+    }
+
+    // Runs the exit functions registered for the process, last first.
+    internal static unsafe void _exit_callback()
+    {
+        RunExitList(eq, er);
+    }
+
+    private static unsafe void RunExitList(delegate*<void>* begin, delegate*<void>* end)
+    {
+        if (begin == null) return;
+        for (delegate*<void>* p = end - 1; p >= begin; p--)
+        {
+            if (*p != null) (*p)();
+        }
+    }
+
+    // Per-domain start-up still to do.
+    internal static bool ir()
+    {
+        return Initialized == 0;
+    }
+
+    // Native start-up belongs to the default domain.
+    internal static bool it()
+    {
+        return IsDefaultDomain;
+    }
+
+    internal static void iw()
+    {
+        IsDefaultDomain = true;
+        ec = true;
+    }
+
+    internal static unsafe void jk(b.LanguageSupport* support)
+    {
+        InitializedVtables = b.Progress.State.Completed;
+        InitializedPerProcess = b.Progress.State.Completed;
+        InitializedPerAppDomain = b.Progress.State.Completed;
+        Initialized = 1;
+        ea = true;
+        eb = true;
+    }
+
+    internal static void jn()
+    {
+        eb = false;
+        Initialized = 0;
+    }
+
+    // Keeps the lock object behind __lock_handle.
+    internal static unsafe void jz(object value)
+    {
+        __lock_handle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+    }
+
+    internal static unsafe object ka()
+    {
+        return __lock_handle == null ? null : GCHandle.FromIntPtr(new IntPtr(__lock_handle)).Target;
+    }
+
+    internal static unsafe void kb()
+    {
+        if (__lock_handle == null) return;
+        GCHandle.FromIntPtr(new IntPtr(__lock_handle)).Free();
+        __lock_handle = null;
+    }
+
+    // Reads one XSEQ section as ReadTmev reads a TMEV: tag, u32 size, its bytes.
+    internal static unsafe int fe(XSEQ* @this, sbyte* data, int length)
+    {
+        memset(@this, 0, 57);
+        int ptr = 4;
+        ((int*)@this)[0] = *(int*)(data + ptr);
+        ptr = ptr + 4;
+        ((int*)@this)[1] = (int)(@new((uint)(((int*)@this)[0])));
+        memcpy((void*)(((int*)@this)[1]), data + ptr, (uint)(((int*)@this)[0]));
+        return ptr + ((int*)@this)[0];
+    }
+}
+
+internal enum __enative_startup_state { __uninitialized, __initializing, __initialized }
+
+internal struct bx { public int handle; }
+
+internal struct _EXCEPTION_POINTERS { }
+
+namespace b
+{
+    internal class Progress
+    {
+        internal enum State { NotStarted, Started, Completed }
+    }
+
+    internal struct LanguageSupport { public bx root; }
+
+    internal class ThisModule { }
+}
