@@ -84,7 +84,8 @@ namespace FableExplorer.Tests
         public static GameBINArchive MakeGame(string dir, out NamesBINArchive names)
         {
             var off = Names(Path.Combine(dir, "names.bin"), "OBJECT", "HERO", "CREATURE");
-            var heroData = Concat(new byte[] { 1, 2, 3 }, Field("CTCHealth", BitConverter.GetBytes(250), new byte[] { 5 }));
+            var heroData = Concat(new byte[] { 1, 2, 3 }, Field("CTCHealth", BitConverter.GetBytes(250), new byte[] { 5 }),
+                Field("CTCGraphicAppearance", BitConverter.GetBytes(2u), BitConverter.GetBytes(1.5f)));
             Game(Path.Combine(dir, "game.bin"), new[] { new[] { off[2], off[1], 0u }, new[] { off[0], 0xFFFFFFFFu, 0u } },
                 new[] { heroData, new byte[] { 9, 9, 9 } }, 1, 1);
             names = new NamesBINArchive(Path.Combine(dir, "names.bin"));

@@ -66,7 +66,7 @@ namespace FableExplorer.Tests
             string dir = Path.GetDirectoryName(Met(Layouts.Temp("a.met")));
             Met(Path.Combine(dir, "b.met"));
             File.WriteAllText(Path.Combine(dir, "c.lug"), "");
-            var folder = new MetDirectory(dir);
+            var folder = new MetDirectory(dir + "/");
             Assert.Equal(2, folder.returnCount());
             Assert.EndsWith(".met", folder.returnPath(1));
         }

@@ -627,7 +627,7 @@ namespace FableExplorer
 						LinkRefs.Effects = big;
 					}
 				}
-				else if (OFDMain.FileName.EndsWith(".stb"))
+				else if (OFDMain.FileName.EndsWith(".stb") || OFDMain.FileName.EndsWith(".wad"))
 				{
 					BBBArchive bbb = new BBBArchive(OFDMain.FileName);
 					ListViewItem NewItem = new ListViewItem(OFDMain.FileName);

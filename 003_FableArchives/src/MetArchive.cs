@@ -11,9 +11,14 @@ namespace ShadowNet
     {
         private string[] paths;
 
+        // folder ends with a separator; each path is folder and file name joined as given.
         public MetDirectory(string folder)
         {
             paths = Directory.GetFiles(folder, "*.met");
+            for (int i = 0; i < paths.Length; i++)
+            {
+                paths[i] = folder + Path.GetFileName(paths[i]);
+            }
         }
 
         public int returnCount()
