@@ -58,6 +58,32 @@ namespace FableExplorer.Tests
         }
 
         [Fact]
+        public void SearchSelectsTheFoundNodeAndReloadRefreshesEntryViews()
+        {
+            var main = Install.Start(Install.Make());
+            try
+            {
+                var search = new Search();
+                search.Show();
+                var list = (ListBox)search.Controls["lstResults"];
+                search.Controls["txtSearch"].Text = "her 0";
+                ((Button)search.Controls["btnFind"]).PerformClick();
+                Assert.Equal(new object[] { "0 - HERO" }, list.Items.Cast<object>());
+                list.SelectedIndex = 0;
+                Assert.Same(frmMain.LinkRefs.Game[0], main.tvContents.SelectedNode.Tag);
+                search.Close();
+
+                Install.Call(main, "DisplayGameBINEntry", frmMain.LinkRefs.Game[0]);
+                var before = frmMain.Definitions;
+                Install.Call(main, "mniOptionsReload_Click", null, EventArgs.Empty);
+                Assert.NotSame(before, frmMain.Definitions);
+                var grid = (DataGridView)main.MdiChildren.Single().Controls["dgvRows"];
+                Assert.Equal(4, grid.Rows.Count);
+            }
+            finally { main.Close(); }
+        }
+
+        [Fact]
         public void SaveModsAndRunFableRewritesChangedFilesAndReopensThem()
         {
             string install = Install.Make();
