@@ -15,6 +15,7 @@ namespace Fable.ContentManagement {
     /// </summary>
     public class DefinitionDB {
         private const int HeadSize = 3;
+        private static readonly string[] Types = { "byte", "short", "ushort", "int", "uint", "float", "string" };
 
         private class Member {
             public string Name, Type, Link;
@@ -32,7 +33,9 @@ namespace Fable.ContentManagement {
                 List<Member> members = new List<Member>();
                 foreach (XmlElement member in field.GetElementsByTagName("member")) {
                     Member m = new Member { Name = member.GetAttribute("name"), Type = member.GetAttribute("type"), Link = member.GetAttribute("link") };
-                    ReadValue(m.Type, null);
+                    if (Array.IndexOf(Types, m.Type) < 0) {
+                        throw new InvalidDataException("Unknown member type '" + m.Type + "' in the definitions.");
+                    }
                     members.Add(m);
                 }
                 string name = field.GetAttribute("name");
@@ -92,24 +95,21 @@ namespace Fable.ContentManagement {
             return stream.ToArray();
         }
 
-        // Reads one value of the given type; with no reader, only checks that the type is known.
         private static string ReadValue(string type, BinaryReader reader) {
             CultureInfo c = CultureInfo.InvariantCulture;
             switch (type) {
-                case "byte": return reader == null ? null : reader.ReadByte().ToString(c);
-                case "short": return reader == null ? null : reader.ReadInt16().ToString(c);
-                case "ushort": return reader == null ? null : reader.ReadUInt16().ToString(c);
-                case "int": return reader == null ? null : reader.ReadInt32().ToString(c);
-                case "uint": return reader == null ? null : reader.ReadUInt32().ToString(c);
-                case "float": return reader == null ? null : reader.ReadSingle().ToString("R", c);
-                case "string":
-                    if (reader == null) return null;
+                case "byte": return reader.ReadByte().ToString(c);
+                case "short": return reader.ReadInt16().ToString(c);
+                case "ushort": return reader.ReadUInt16().ToString(c);
+                case "int": return reader.ReadInt32().ToString(c);
+                case "uint": return reader.ReadUInt32().ToString(c);
+                case "float": return reader.ReadSingle().ToString("R", c);
+                default:
                     List<byte> text = new List<byte>();
                     for (byte b = reader.ReadByte(); b != 0; b = reader.ReadByte()) {
                         text.Add(b);
                     }
                     return Encoding.ASCII.GetString(text.ToArray());
-                default: throw new InvalidDataException("Unknown member type '" + type + "' in the definitions.");
             }
         }
 
