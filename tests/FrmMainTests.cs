@@ -13,7 +13,7 @@ namespace FableExplorer.Tests
     public class FrmMainTests
     {
         [Fact]
-        public void CommandLineMergesPackagesByNameAndWildcard()
+        public void CommandLineMergesPackagesByNameAndWildcardAndRunsAgainOverItsOutput()
         {
             string dir = Path.GetDirectoryName(Layouts.Temp("x"));
             Directory.CreateDirectory(Path.Combine(dir, "more"));
@@ -21,15 +21,20 @@ namespace FableExplorer.Tests
             FableModPackageTests.Package(Path.Combine(dir, "more/b.fmp"), 2, "B");
             FableModPackageTests.Package(Path.Combine(dir, "more/c.fmp"), 3, "C");
             File.WriteAllText(Path.Combine(dir, "more/notes.txt"), "");
-            var run = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Install.Bin, "FableExplorer.exe") + "\" -fc a.fmp more/* merged.fmp")
-                { WorkingDirectory = dir, UseShellExecute = false });
-            Assert.True(run.WaitForExit(60000));
-            var merged = new FableModPackage(Path.Combine(dir, "merged.fmp"));
-            Assert.Equal(2, merged.Archive.Count);
-            var textures = merged.Archive.FindBankByName("GBANK_MAIN_PC");
-            Assert.Equal(new uint[] { 1, 2, 3 }, Enumerable.Range(0, textures.EntryCount).Select(i => textures[i].ID).OrderBy(i => i));
-            Assert.Equal(3, merged.Archive.FindBankByName("game.bin").EntryCount);
-            merged.Close();
+            for (int run = 1; run <= 2; run++)
+            {
+                // The second run reads more/merged.fmp among its inputs and writes over it.
+                var merge = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Install.Bin, "FableExplorer.exe") + "\" -fc a.fmp more/* more/merged.fmp")
+                    { WorkingDirectory = dir, UseShellExecute = false });
+                Assert.True(merge.WaitForExit(60000));
+                var merged = new FableModPackage(Path.Combine(dir, "more/merged.fmp"));
+                Assert.Equal(2, merged.Archive.Count);
+                var textures = merged.Archive.FindBankByName("GBANK_MAIN_PC");
+                var expected = run == 1 ? new uint[] { 1, 2, 3 } : new uint[] { 1, 1, 2, 2, 3, 3 };
+                Assert.Equal(expected, Enumerable.Range(0, textures.EntryCount).Select(i => textures[i].ID).OrderBy(i => i));
+                Assert.Equal(expected.Length, merged.Archive.FindBankByName("game.bin").EntryCount);
+            }
+            Assert.All(Directory.GetFiles(dir, "*.fmp", SearchOption.AllDirectories), f => Assert.NotEqual(0, new FileInfo(f).Length));
         }
 
         [Fact]

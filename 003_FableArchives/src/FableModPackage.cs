@@ -18,8 +18,22 @@ namespace Fable.ContentManagement {
             m_Archive = new BIGArchive(AssetType.Unknown);
         }
 
+        // Reads the package whole into memory and closes its file, so the file can be written
+        // over while the package is in use.
         public FableModPackage(string file) {
-            m_Archive = new BIGArchive(file);
+            m_Archive = new BIGArchive(AssetType.Unknown);
+            BIGArchive source = new BIGArchive(file);
+            try {
+                for (int b = 0; b < source.Count; b++) {
+                    BIGBank bank = new BIGBank(source[b].Name, source[b].ID, source[b].BlockSize, m_Archive);
+                    for (int e = 0; e < source[b].EntryCount; e++) {
+                        bank.AddEntry(new AssetEntry(source[b][e], bank));
+                    }
+                }
+            }
+            finally {
+                source.Close();
+            }
         }
 
         public BIGArchive Archive {
