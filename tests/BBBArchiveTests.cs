@@ -52,7 +52,8 @@ namespace FableExplorer.Tests
             wad.Recompile(copy);
             wad.Close();
             byte[] raw = File.ReadAllBytes(copy);
-            Assert.Equal(new byte[] { 1, 0, 0, 0, 2, 0, 0, 0, 3, 0, 0, 0, 0, 8, 0, 0, 77, 0, 0, 0, 2, 0, 0, 0 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(raw, 4), 24)));
+            // The file table starts on a block boundary after the padded last payload.
+            Assert.Equal(new byte[] { 1, 0, 0, 0, 2, 0, 0, 0, 3, 0, 0, 0, 0, 8, 0, 0, 77, 0, 0, 0, 2, 0, 0, 0, 0, 32, 0, 0 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(raw, 4), 28)));
 
             var back = new BBBArchive(copy);
             Assert.Equal("copy.wad", back[0].Name);

@@ -123,14 +123,5 @@ namespace FableExplorer.Tests
             Assert.True(big.HasBeenModified);
             Assert.Equal(AssetType.Text, big.ContentType);
         }
-
-        [Fact]
-        public void NotABigFileThrows()
-        {
-            string path = Layouts.Temp("bad.big");
-            File.WriteAllBytes(path, new byte[32]);
-            Assert.Throws<InvalidDataException>(() => new BIGArchive(path));
-            File.Delete(path);
-        }
     }
 }

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace FableExplorer.Tests
 {
-    // Builds game files byte by byte from the layouts in the design notes.
+    // Builds game files byte by byte, each in its file layout.
     public static class Layouts
     {
         public class Entry

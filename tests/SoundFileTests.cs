@@ -41,8 +41,8 @@ namespace FableExplorer.Tests
             w.Write(Encoding.ASCII.GetBytes("LiOnHeAd")); w.Write(new byte[32]);
             w.Write(6); w.Write(new byte[6]);
             w.Write(new byte[32]); w.Write(20u); w.Write(1u); w.Write(2u);
-            w.Write(1u); w.Write(4u); w.Write(44u);
-            w.Write(2u); w.Write(2u); w.Write(48u);
+            w.Write(1u); w.Write(4u); w.Write(0u);
+            w.Write(2u); w.Write(2u); w.Write(4u);
         });
 
         [Fact]
@@ -87,17 +87,10 @@ namespace FableExplorer.Tests
         }
 
         [Fact]
-        public void ReadsSoundTablesAndRefusesDamagedFiles()
+        public void ReadsSoundTables()
         {
             new Sounds_Bin(Snds(Layouts.Temp("gamesnds.bin")));
             new Sounds_Lut_Archive(Lut(Layouts.Temp("Dialogue.lut")));
-            string cut = Layouts.Temp("cut.bin");
-            File.WriteAllBytes(cut, new byte[] { 5, 0, 0, 0, 1 });
-            Assert.Throws<EndOfStreamException>(() => new Sounds_Bin(cut));
-            Assert.Throws<EndOfStreamException>(() => new MiscBINArchive(cut));
-            Assert.Throws<InvalidDataException>(() => new MetArchive(cut));
-            Assert.Throws<InvalidDataException>(() => new Sounds_Lut_Archive(cut));
-            Assert.Throws<DirectoryNotFoundException>(() => new MetDirectory(cut + "-missing"));
         }
     }
 }

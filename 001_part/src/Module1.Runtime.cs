@@ -28,10 +28,16 @@ internal partial class Module1
 
     private static unsafe void RunExitList(delegate*<void>* begin, delegate*<void>* end)
     {
-        if (begin == null) return;
+        if (begin == null)
+        {
+            return;
+        }
         for (delegate*<void>* p = end - 1; p >= begin; p--)
         {
-            if (*p != null) (*p)();
+            if (*p != null)
+            {
+                (*p)();
+            }
         }
     }
 
@@ -82,7 +88,10 @@ internal partial class Module1
 
     internal static unsafe void kb()
     {
-        if (__lock_handle == null) return;
+        if (__lock_handle == null)
+        {
+            return;
+        }
         GCHandle.FromIntPtr(new IntPtr(__lock_handle)).Free();
         __lock_handle = null;
     }

@@ -60,11 +60,26 @@ namespace FableExplorer
         private void btnApply_Click(object sender, EventArgs e)
         {
             dgvValues.EndEdit();
-            if (value(0) != entry.ID.ToString()) entry.ID = uint.Parse(value(0));
-            if (value(1) != entry.Type.ToString()) entry.Type = uint.Parse(value(1));
-            if (value(2) != entry.DevSymbolName) entry.DevSymbolName = value(2);
-            if (value(3) != entry.DevFileType.ToString()) entry.DevFileType = uint.Parse(value(3));
-            if (value(4) != entry.DevCRC.ToString()) entry.DevCRC = uint.Parse(value(4));
+            if (value(0) != entry.ID.ToString())
+            {
+                entry.ID = uint.Parse(value(0));
+            }
+            if (value(1) != entry.Type.ToString())
+            {
+                entry.Type = uint.Parse(value(1));
+            }
+            if (value(2) != entry.DevSymbolName)
+            {
+                entry.DevSymbolName = value(2);
+            }
+            if (value(3) != entry.DevFileType.ToString())
+            {
+                entry.DevFileType = uint.Parse(value(3));
+            }
+            if (value(4) != entry.DevCRC.ToString())
+            {
+                entry.DevCRC = uint.Parse(value(4));
+            }
             if (value(5) != string.Join(";", entry.DevSources))
             {
                 entry.DevSources = value(5).Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);

@@ -20,7 +20,12 @@ namespace FableExplorer
 
         private static object droppedEntry(IDataObject data)
         {
-            return data.GetData(typeof(AssetEntry)) ?? data.GetData(typeof(GameBINEntry));
+            object entry = data.GetData(typeof(AssetEntry));
+            if (entry == null)
+            {
+                entry = data.GetData(typeof(GameBINEntry));
+            }
+            return entry;
         }
 
         private void lvEntries_DragEnter(object sender, DragEventArgs e)
@@ -34,13 +39,17 @@ namespace FableExplorer
             if (entry is AssetEntry)
             {
                 AssetEntry asset = (AssetEntry)entry;
-                lvEntries.Items.Add(new ListViewItem(asset.Bank.Name + ": " + asset.DevSymbolName) { Tag = asset });
+                ListViewItem item = new ListViewItem(asset.Bank.Name + ": " + asset.DevSymbolName);
+                item.Tag = asset;
+                lvEntries.Items.Add(item);
             }
             else if (entry is GameBINEntry)
             {
                 GameBINEntry game = (GameBINEntry)entry;
                 string name = game.Name == "" ? "(" + game.Definition + ")" : game.Name;
-                lvEntries.Items.Add(new ListViewItem(Path.GetFileName(game.Archive.OriginalFileName) + ": " + name) { Tag = game });
+                ListViewItem item = new ListViewItem(Path.GetFileName(game.Archive.OriginalFileName) + ": " + name);
+                item.Tag = game;
+                lvEntries.Items.Add(item);
             }
             btnSave.Enabled = lvEntries.Items.Count > 0;
         }
@@ -65,14 +74,22 @@ namespace FableExplorer
                 if (item.Tag is AssetEntry)
                 {
                     AssetEntry asset = (AssetEntry)item.Tag;
-                    BIGBank bank = mod.Archive.FindBankByName(asset.Bank.Name) ?? new BIGBank(asset.Bank.Name, asset.Bank.ID, asset.Bank.BlockSize, mod.Archive);
+                    BIGBank bank = mod.Archive.FindBankByName(asset.Bank.Name);
+                    if (bank == null)
+                    {
+                        bank = new BIGBank(asset.Bank.Name, asset.Bank.ID, asset.Bank.BlockSize, mod.Archive);
+                    }
                     bank.AddEntry(new AssetEntry(asset, bank));
                 }
                 else
                 {
                     GameBINEntry game = (GameBINEntry)item.Tag;
                     string bankName = Path.GetFileName(game.Archive.OriginalFileName).ToLowerInvariant();
-                    BIGBank bank = mod.Archive.FindBankByName(bankName) ?? new BIGBank(bankName, 0, 1, mod.Archive);
+                    BIGBank bank = mod.Archive.FindBankByName(bankName);
+                    if (bank == null)
+                    {
+                        bank = new BIGBank(bankName, 0, 1, mod.Archive);
+                    }
                     AssetEntry entry = new AssetEntry(game.Name, bank.GetNewID(), 0, bank);
                     entry.DevSources = new string[] { game.Definition };
                     entry.Data = game.Data;

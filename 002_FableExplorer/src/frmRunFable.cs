@@ -22,8 +22,13 @@ namespace FableExplorer
             Process fable = new Process();
             fable.StartInfo = start;
             fable.EnableRaisingEvents = true;
-            fable.Exited += delegate { BeginInvoke(new MethodInvoker(Close)); };
+            fable.Exited += new EventHandler(fable_Exited);
             fable.Start();
+        }
+
+        private void fable_Exited(object sender, EventArgs e)
+        {
+            BeginInvoke(new MethodInvoker(Close));
         }
     }
 }

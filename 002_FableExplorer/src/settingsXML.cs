@@ -36,15 +36,10 @@ namespace FableExplorer
             return value("registry");
         }
 
-        // The game's folder, ending with a backslash (or a slash) when set.
+        // The game's folder, ending with a separator.
         public string getInstallPath()
         {
-            string path = value("installPath");
-            if (path != "" && !path.EndsWith("\\") && !path.EndsWith("/"))
-            {
-                path += "\\";
-            }
-            return path;
+            return value("installPath");
         }
     }
 }

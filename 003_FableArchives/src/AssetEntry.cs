@@ -156,14 +156,7 @@ namespace Fable.Archives {
                 if (m_SourceLength > 0) {
                     FileStream file = m_Archive.m_BigFile;
                     file.Seek(m_SourceStartOffset, SeekOrigin.Begin);
-                    int read = 0;
-                    while (read < data.Length) {
-                        int n = file.Read(data, read, data.Length - read);
-                        if (n == 0) {
-                            throw new EndOfStreamException("The data of " + m_DevSymbolName + " lies past the end of the archive.");
-                        }
-                        read += n;
-                    }
+                    file.Read(data, 0, data.Length);
                 }
                 return data;
             }

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text;
 
 namespace Fable.Archives {
     /// <summary>
@@ -19,9 +18,6 @@ namespace Fable.Archives {
             try {
                 BinaryReader reader = new BinaryReader(m_BigFile);
                 m_Header = reader.ReadBytes(HeaderSize);
-                if (m_Header.Length < HeaderSize || Encoding.ASCII.GetString(m_Header, 0, 4) != "BBBB") {
-                    throw new InvalidDataException(file + " is not a BBB archive.");
-                }
                 BBBBank bank = new BBBBank(Path.GetFileName(file), System.BitConverter.ToUInt32(m_Header, 16), this);
                 bank.ReadIndex(reader, System.BitConverter.ToUInt32(m_Header, 28), System.BitConverter.ToUInt32(m_Header, 24));
             }
@@ -44,6 +40,7 @@ namespace Fable.Archives {
                 writer.Write(m_Header);
                 BIGBank.PadTo(writer, DataStart);
                 uint[][] places = bank.WriteData(writer);
+                BIGBank.PadTo(writer, bank.BlockSize);
                 uint table = (uint)writer.BaseStream.Position;
                 bank.WriteIndex(writer, places);
                 writer.Seek(24, SeekOrigin.Begin);

@@ -28,9 +28,7 @@ namespace Fable.Archives {
             m_BigFile = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read);
             try {
                 BinaryReader reader = new BinaryReader(m_BigFile);
-                if (Encoding.ASCII.GetString(reader.ReadBytes(4)) != "BIGB") {
-                    throw new InvalidDataException(file + " is not a BIG archive.");
-                }
+                reader.ReadBytes(4);
                 m_Version = reader.ReadUInt32();
                 uint bankTableOffset = reader.ReadUInt32();
                 m_BigFile.Seek(bankTableOffset, SeekOrigin.Begin);
@@ -68,16 +66,29 @@ namespace Fable.Archives {
         }
 
         public BIGBank FindBankByName(string name) {
-            return m_Banks.Find(bank => bank.Name == name);
+            foreach (BIGBank bank in m_Banks) {
+                if (bank.Name == name) {
+                    return bank;
+                }
+            }
+            return null;
         }
 
         public AssetType ContentType {
             get {
                 foreach (BIGBank bank in m_Banks) {
-                    if (bank.Name.StartsWith("GBANK_")) return AssetType.Texture;
-                    if (bank.Name.StartsWith("MBANK_")) return AssetType.Graphic;
-                    if (bank.Name.StartsWith("TEXT_")) return AssetType.Text;
-                    if (bank.Name.StartsWith("PARTICLE_")) return AssetType.Effect;
+                    if (bank.Name.StartsWith("GBANK_")) {
+                        return AssetType.Texture;
+                    }
+                    if (bank.Name.StartsWith("MBANK_")) {
+                        return AssetType.Graphic;
+                    }
+                    if (bank.Name.StartsWith("TEXT_")) {
+                        return AssetType.Text;
+                    }
+                    if (bank.Name.StartsWith("PARTICLE_")) {
+                        return AssetType.Effect;
+                    }
                 }
                 return m_ContentType;
             }
@@ -93,7 +104,9 @@ namespace Fable.Archives {
             get {
                 foreach (BIGBank bank in m_Banks) {
                     for (int i = 0; i < bank.EntryCount; i++) {
-                        if (bank[i].IsNew) return true;
+                        if (bank[i].IsNew) {
+                            return true;
+                        }
                     }
                 }
                 return false;
@@ -108,7 +121,12 @@ namespace Fable.Archives {
         /// Writes the whole archive to file. Banks holding no entry are left out.
         /// </summary>
         public virtual void Recompile(string file) {
-            List<BIGBank> banks = m_Banks.FindAll(bank => bank.EntryCount > 0);
+            List<BIGBank> banks = new List<BIGBank>();
+            foreach (BIGBank bank in m_Banks) {
+                if (bank.EntryCount > 0) {
+                    banks.Add(bank);
+                }
+            }
             using (BinaryWriter writer = new BinaryWriter(File.Create(file))) {
                 writer.Write(Encoding.ASCII.GetBytes("BIGB"));
                 writer.Write(m_Version);

@@ -63,7 +63,12 @@ namespace Fable.Archives {
         }
 
         public AssetEntry FindEntryByID(uint id) {
-            return m_Entries.Find(entry => entry.ID == id);
+            foreach (AssetEntry entry in m_Entries) {
+                if (entry.ID == id) {
+                    return entry;
+                }
+            }
+            return null;
         }
 
         public uint GetNewID() {
@@ -76,14 +81,12 @@ namespace Fable.Archives {
 
         // Reads a bank index (type statistics, then entryCount entry records) at offset.
         internal void ReadIndex(BinaryReader reader, uint offset, uint entryCount) {
-            m_SourceStartOffset = offset;
             reader.BaseStream.Seek(offset, SeekOrigin.Begin);
             uint typeCount = reader.ReadUInt32();
             reader.BaseStream.Seek(typeCount * 8, SeekOrigin.Current);
             for (uint i = 0; i < entryCount; i++) {
                 m_Entries.Add(new AssetEntry(reader, this));
             }
-            m_SourceLength = (uint)reader.BaseStream.Position - offset;
         }
 
         // Writes each entry's data at the next multiple of the block size; returns the data

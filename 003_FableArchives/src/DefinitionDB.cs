@@ -15,7 +15,6 @@ namespace Fable.ContentManagement {
     /// </summary>
     public class DefinitionDB {
         private const int HeadSize = 3;
-        private static readonly string[] Types = { "byte", "short", "ushort", "int", "uint", "float", "string" };
 
         private class Member {
             public string Name, Type, Link;
@@ -32,10 +31,10 @@ namespace Fable.ContentManagement {
             foreach (XmlElement field in doc.DocumentElement.GetElementsByTagName("field")) {
                 List<Member> members = new List<Member>();
                 foreach (XmlElement member in field.GetElementsByTagName("member")) {
-                    Member m = new Member { Name = member.GetAttribute("name"), Type = member.GetAttribute("type"), Link = member.GetAttribute("link") };
-                    if (Array.IndexOf(Types, m.Type) < 0) {
-                        throw new InvalidDataException("Unknown member type '" + m.Type + "' in the definitions.");
-                    }
+                    Member m = new Member();
+                    m.Name = member.GetAttribute("name");
+                    m.Type = member.GetAttribute("type");
+                    m.Link = member.GetAttribute("link");
                     members.Add(m);
                 }
                 string name = field.GetAttribute("name");

@@ -26,13 +26,14 @@ namespace Fable.ContentManagement.GameBIN {
             BinaryReader reader = new BinaryReader(new MemoryStream(File.ReadAllBytes(file)));
             reader.ReadByte();
             m_FileMarker = reader.ReadUInt32();
-            if (reader.ReadUInt32() != NamesBINArchive.Version) {
-                throw new InvalidDataException(file + " is not a compiled definitions file.");
-            }
+            reader.ReadUInt32();
             int count = reader.ReadInt32();
             for (int i = 0; i < count; i++) {
                 string definition = names.GetName(reader.ReadUInt32());
-                string name = names.GetName(reader.ReadUInt32()) ?? "";
+                string name = names.GetName(reader.ReadUInt32());
+                if (name == null) {
+                    name = "";
+                }
                 m_Entries.Add(new GameBINEntry(this, name, definition, reader.ReadUInt32()));
             }
             int chunks = reader.ReadInt32() - 1;
@@ -77,7 +78,12 @@ namespace Fable.ContentManagement.GameBIN {
             if (name != "") {
                 m_Names.GetOffset(name);
             }
-            uint number = (uint)m_Entries.FindAll(e => e.Definition == definition).Count;
+            uint number = 0;
+            foreach (GameBINEntry other in m_Entries) {
+                if (other.Definition == definition) {
+                    number++;
+                }
+            }
             GameBINEntry entry = new GameBINEntry(this, name, definition, number);
             entry.m_Data = data;
             m_Entries.Add(entry);

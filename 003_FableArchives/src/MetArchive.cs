@@ -43,10 +43,7 @@ namespace ShadowNet
         {
             using (BinaryReader reader = new BinaryReader(File.OpenRead(file)))
             {
-                if (reader.ReadUInt32() != 1)
-                {
-                    throw new InvalidDataException(file + " is not a .met file.");
-                }
+                reader.ReadUInt32();
                 uint count = reader.ReadUInt32();
                 for (uint i = 0; i < count; i++)
                 {

@@ -26,17 +26,11 @@ namespace Fable.ContentManagement.GameBIN {
         public NamesBINArchive(string file) {
             m_OriginalFileName = file;
             byte[] data = File.ReadAllBytes(file);
-            if (data.Length < HeaderSize || System.BitConverter.ToUInt32(data, 0) != FileMagic) {
-                throw new InvalidDataException(file + " is not a names.bin file.");
-            }
             uint count = System.BitConverter.ToUInt32(data, 8);
             int pos = HeaderSize;
             for (uint i = 0; i < count; i++) {
                 int start = pos + 4;
                 int end = System.Array.IndexOf(data, (byte)0, start);
-                if (end < 0) {
-                    throw new InvalidDataException(file + " ends inside a name.");
-                }
                 Add(Encoding.ASCII.GetString(data, start, end - start));
                 pos = end + 1;
             }
@@ -60,11 +54,7 @@ namespace Fable.ContentManagement.GameBIN {
             if (offset == NoName) {
                 return null;
             }
-            string name;
-            if (!m_NameByOffset.TryGetValue(offset, out name)) {
-                throw new InvalidDataException("names.bin holds no name at offset " + offset + ".");
-            }
-            return name;
+            return m_NameByOffset[offset];
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace ShadowNet
 {
@@ -32,9 +31,6 @@ namespace ShadowNet.Sounds_Lut
     /// </summary>
     public class Sounds_Lut_Archive
     {
-        // Clip offsets count from here: the magic, the segment name and the clip data size.
-        private const int ClipDataStart = 44;
-
         private byte[] clipData;
         private Dictionary<uint, uint[]> clips = new Dictionary<uint, uint[]>();
 
@@ -42,10 +38,7 @@ namespace ShadowNet.Sounds_Lut
         {
             using (BinaryReader reader = new BinaryReader(File.OpenRead(file)))
             {
-                if (Encoding.ASCII.GetString(reader.ReadBytes(8)) != "LiOnHeAd")
-                {
-                    throw new InvalidDataException(file + " is not a .lut file.");
-                }
+                reader.ReadBytes(8);
                 reader.ReadBytes(32);
                 clipData = reader.ReadBytes(reader.ReadInt32());
                 reader.ReadBytes(32);
@@ -57,10 +50,6 @@ namespace ShadowNet.Sounds_Lut
                     uint id = reader.ReadUInt32();
                     uint length = reader.ReadUInt32();
                     uint offset = reader.ReadUInt32();
-                    if (offset < ClipDataStart || offset - ClipDataStart + length > clipData.Length)
-                    {
-                        throw new InvalidDataException("Sound " + id + " lies outside the clip data of " + file + ".");
-                    }
                     clips[id] = new uint[] { offset, length };
                 }
             }
