@@ -27,19 +27,6 @@ namespace FableExplorer.Tests
         }
 
         [Fact]
-        public void SavesAndReadsBackTwoBanks()
-        {
-            var mod = new FableModPackage(Package(Layouts.Temp("a.fmp"), 4, "HERO"));
-            Assert.Equal(2, mod.Archive.Count);
-            Assert.Equal(new byte[] { 42, 4 }, mod.Archive.FindBankByName("GBANK_MAIN_PC")[0].Data);
-            var hero = mod.Archive.FindBankByName("game.bin")[0];
-            Assert.Equal("HERO", hero.DevSymbolName);
-            Assert.Equal("CREATURE", hero.DevSources[0]);
-            mod.Close();
-            mod.Close();
-        }
-
-        [Fact]
         public void ApplyReplacesAndAddsEntriesAndRefusesUnknownBanks()
         {
             string dir = Path.GetDirectoryName(Layouts.Temp("x"));

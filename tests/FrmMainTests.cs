@@ -54,10 +54,82 @@ namespace FableExplorer.Tests
                 Assert.Equal("0 - HERO", main.tvContents.Nodes[0].Nodes[0].Text);
                 Assert.Equal("1 - (OBJECT)", main.tvContents.Nodes[1].Nodes[0].Text);
                 Assert.Equal(AssetType.Graphic, frmMain.LinkRefs.Graphics.ContentType);
+            }
+            finally { main.Close(); }
+        }
 
-                Install.Call(main, "displayMetDirectory", (ShadowNet.MetDirectory)main.lvFiles.Items.Cast<ListViewItem>().Single(i => i.Text == "Met Files").Tag);
-                Assert.Equal("dialogue.met", main.tvContents.Nodes[0].Text);
-                Assert.Equal("swing.wav", main.tvContents.Nodes[0].Nodes[0].Text);
+        static ListViewItem Item(frmMain main, string text) => main.lvFiles.Items.Cast<ListViewItem>().Single(i => i.Text == text);
+
+        // A left double-click where the list item or tree node is shown, as the mouse gives it.
+        static void DoubleClick(frmMain main, string file)
+        {
+            var at = Item(main, file).Bounds;
+            Install.Call(main, "lvFiles_MouseDown", null, new MouseEventArgs(MouseButtons.Left, 2, at.X + 2, at.Y + 2, 0));
+        }
+
+        static void DoubleClick(frmMain main, TreeNode node)
+        {
+            node.EnsureVisible();
+            Install.Call(main, "tvContents_MouseDown", null, new MouseEventArgs(MouseButtons.Left, 2, node.Bounds.X + 2, node.Bounds.Y + 2, 0));
+        }
+
+        [Theory]
+        [InlineData("textures.big", "GBANK_MAIN_PC(TEX_ONE,TEX_TWO) GBANK_GUI_PC(GUI_ONE)")]
+        [InlineData("FinalAlbion.wad", @"0(Data\Levels\FinalAlbion\X.lev,Data\Levels\FinalAlbion\X.tng)")]
+        [InlineData("sound_animation_events.bin", "0(ID 300,ID 301)")]
+        [InlineData("Met Files", "dialogue.met(swing.wav,plain.wav)")]
+        public void DoubleClickShowsTheFilesTree(string file, string tree)
+        {
+            var main = Install.Start(Install.Make());
+            try
+            {
+                DoubleClick(main, file);
+                Assert.Equal(tree, string.Join(" ", main.tvContents.Nodes.Cast<TreeNode>().Select(n =>
+                    n.Text + "(" + string.Join(",", n.Nodes.Cast<TreeNode>().Select(c => c.Text)) + ")")));
+            }
+            finally { main.Close(); }
+        }
+
+        [Fact]
+        public void DoubleClickOnAMetResourceOrAnEventsRecordShowsItsValues()
+        {
+            var main = Install.Start(Install.Make());
+            try
+            {
+                DoubleClick(main, "Met Files");
+                DoubleClick(main, main.tvContents.Nodes[0].Nodes[0]);
+                var values = (DataGridView)main.MdiChildren.Single().Controls["dgvValues"];
+                Assert.Equal(new[] { "10", @"Sound\Hero\swing.wav", "500", "64", "2", "1", "22050", "3", "400" },
+                    values.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value));
+                main.MdiChildren.Single().Close();
+
+                DoubleClick(main, "sound_animation_events.bin");
+                DoubleClick(main, main.tvContents.Nodes[0].Nodes[0]);
+                var record = main.MdiChildren.Single();
+                Assert.Equal("Animation ID 300", record.Controls["lblID"].Text);
+                Assert.Equal(new[] { "7 Start 0.25", "7 Stop 0.75" }, ((ListView)record.Controls["lvEvents"]).Items.Cast<ListViewItem>()
+                    .Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))));
+            }
+            finally { main.Close(); }
+        }
+
+        [Fact]
+        public void CloseTakesTheFileOutOfTheListAndReleasesIt()
+        {
+            string install = Install.Make();
+            var main = Install.Start(install);
+            try
+            {
+                foreach (var (file, close) in new[] { ("graphics/pc/textures.big", "mniFileClose_Click"), ("levels/FinalAlbion.wad", "mniBBBClose_Click"),
+                    ("CompiledDefs/game.bin", "mniGameBINClose_Click"), ("CompiledDefs/names.bin", "mniNamesBINClose_Click") })
+                {
+                    Item(main, Path.GetFileName(file)).Selected = true;
+                    Install.Call(main, close, null, EventArgs.Empty);
+                    Assert.DoesNotContain(main.lvFiles.Items.Cast<ListViewItem>(), i => i.Text == Path.GetFileName(file));
+                    File.WriteAllBytes(install + "data/" + file, new byte[1]);
+                }
+                // game.bin was the file shown at start: its tree goes with it.
+                Assert.Empty(main.tvContents.Nodes);
             }
             finally { main.Close(); }
         }

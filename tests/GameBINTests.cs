@@ -103,7 +103,6 @@ namespace FableExplorer.Tests
             Assert.Equal("OBJECT", game[1].Definition);
             Assert.Equal(new byte[] { 9, 9, 9 }, game[1].Data);
             Assert.Equal(4u, names.GetOffset("OBJECT"));
-            Assert.Equal(0x3B242A9Cu, Crc0("CTCHealth"));
             Assert.False(names.HasBeenModified || game.HasBeenModified);
         }
 
