@@ -344,6 +344,10 @@ internal partial class Module1
                 buf_pos = buf_pos + (uint)fe((XSEQ*)(((int*)@this)[4] + ((int*)@this)[5] * 57), data + buf_pos, (int)(sectionSize - buf_pos));
                 ((int*)@this)[5] = (((int*)@this)[5]) + 1;
             }
+            else
+            {
+                buf_pos = buf_pos + 8 + *(uint*)(data + buf_pos + 4);
+            }
         }
         int len = (int)(buf_pos);
         return len;
@@ -364,11 +368,11 @@ internal partial class Module1
         buf_pos = buf_pos + 4;
         for (i = 0; i < ((int*)@this)[3]; i++)
         {
-            buf_pos = buf_pos + (uint)WriteAmsk((AMSK*)(((int*)@this)[2] + i * 8), data);
+            buf_pos = buf_pos + (uint)WriteAmsk((AMSK*)(((int*)@this)[2] + i * 8), data + buf_pos);
         }
         for (i = 0; i < ((int*)@this)[5]; i++)
         {
-            buf_pos = buf_pos + (uint)WriteXseq((XSEQ*)(((int*)@this)[4] + i * 57), data);
+            buf_pos = buf_pos + (uint)WriteXseq((XSEQ*)(((int*)@this)[4] + i * 57), data + buf_pos);
         }
         (*sizeOfBuffer) = (uint)(buf_pos - bufPtr);
         int len = (int)(buf_pos);
@@ -496,6 +500,10 @@ internal partial class Module1
                 buf_pos = buf_pos + (uint)ReadXalo((XALO*)(((int*)@this)[4] + ((int*)@this)[5] * 8), data + buf_pos, (int)(sectionSize - buf_pos));
                 ((int*)@this)[5] = (((int*)@this)[5]) + 1;
             }
+            else
+            {
+                buf_pos = buf_pos + 8 + *(uint*)(data + buf_pos + 4);
+            }
         }
         int len = (int)(buf_pos);
         return len;
@@ -546,12 +554,27 @@ internal partial class Module1
                 buf_pos = buf_pos + (uint)ReadHlpr((HLPR*)(*(int*)((sbyte*)@this + 13) + *(int*)((sbyte*)@this + 17) * 24), data + buf_pos, (int)(sectionSize - buf_pos));
                 *(int*)((sbyte*)@this + 17) = *(int*)((sbyte*)@this + 17) + 1;
             }
+            else
+            {
+                buf_pos = buf_pos + 8 + *(uint*)(data + buf_pos + 4);
+            }
         }
         return @this;
     }
 
     internal unsafe static void DestroyCompiledAnimation(CompiledAnimation* @this)
     {
+        int i, j;
+        for (i = 0; i < *(int*)((sbyte*)@this + 9); i++)
+        {
+            for (j = 0; j < 6; j += 2) delete((void*)(((int*)(*(int*)((sbyte*)@this + 5) + i * 24))[j]));
+        }
+        for (i = 0; i < *(int*)((sbyte*)@this + 17); i++)
+        {
+            for (j = 0; j < 6; j += 2) delete((void*)(((int*)(*(int*)((sbyte*)@this + 13) + i * 24))[j]));
+        }
+        delete((void*)(*(int*)((sbyte*)@this + 5)));
+        delete((void*)(*(int*)((sbyte*)@this + 13)));
     }
 
     internal unsafe static _D3DXKEY_QUATERNION* ConstructKeyQuaternion(_D3DXKEY_QUATERNION* @this)
@@ -1050,7 +1073,7 @@ internal partial class Module1
         sbyte* ret;
         int i;
         int length = (int)(strlen(src));
-        if (src[0] == 'X')
+        if (src[0] == 'X' && src[1] >= '0' && src[1] <= '9')
         {
             ret = (sbyte*)(@new((uint)(length + 1)));
             strcpy(ret, src + 1);
@@ -1146,7 +1169,7 @@ internal partial class Module1
         fp /= (1 << e);
         for (n = 1; n <= 11; n++)
         {
-            if (fp > 1.0f / (1 << n))
+            if (fp >= 1.0f / (1 << n))
             {
                 ((short*)temp)[0] |= (short)(1 << 11 - n);
                 fp -= 1.0f / (1 << n);
