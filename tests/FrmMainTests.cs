@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -56,6 +57,19 @@ namespace FableExplorer.Tests
                 Assert.Equal(AssetType.Graphic, frmMain.LinkRefs.Graphics.ContentType);
             }
             finally { main.Close(); }
+
+            // Without game.bin the start says so and goes on with an empty tree.
+            File.Delete(install + "data/CompiledDefs/game.bin");
+            var shown = new List<string>();
+            var dismiss = new Timer { Interval = 50, Enabled = true };
+            dismiss.Tick += (s, e) => { foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Text.StartsWith("Error")).ToArray()) { shown.Add(box.Text); box.Close(); } };
+            main = Install.Start(install);
+            try
+            {
+                Assert.Equal(new[] { "Error loading game.bin" }, shown);
+                Assert.Empty(main.tvContents.Nodes);
+            }
+            finally { dismiss.Dispose(); main.Close(); }
         }
 
         static ListViewItem Item(frmMain main, string text) => main.lvFiles.Items.Cast<ListViewItem>().Single(i => i.Text == text);
@@ -170,7 +184,10 @@ namespace FableExplorer.Tests
                 var graphics = frmMain.LinkRefs.Graphics;
                 graphics[0][0].Data = new byte[] { 6, 6, 6 };
                 frmMain.LinkRefs.Game[1].Data = new byte[] { 8, 8, 8 };
+                foreach (var entry in new[] { graphics[0][0], frmMain.LinkRefs.Textures[0][0], frmMain.LinkRefs.Textures[0][1] })
+                    Install.Call(main, "DisplayAssetEntry", entry);
                 Install.Call(main, "mniRunFable_Click", null, EventArgs.Empty);
+                Assert.DoesNotContain(main.MdiChildren, f => f is frmBIGEntryView);
 
                 Assert.NotSame(graphics, frmMain.LinkRefs.Graphics);
                 Assert.Equal(new byte[] { 6, 6, 6 }, frmMain.LinkRefs.Graphics[0][0].Data);

@@ -18,7 +18,10 @@ namespace FableExplorer
         private void frmFableModPackageMerge_DragEnter(object sender,
                               System.Windows.Forms.DragEventArgs e)
         {
-            e.Effect = DragDropEffects.All;
+            if (e.Data.GetDataPresent(DataFormats.FileDrop))
+            {
+                e.Effect = DragDropEffects.All;
+            }
         }
         private void frmFableModPackageMerge_DragDrop(Object sender, DragEventArgs e)
         {
@@ -26,7 +29,8 @@ namespace FableExplorer
             Array dataArray = (Array)e.Data.GetData(DataFormats.FileDrop);
             // Only the first path of a drop is taken.
             string dataString = dataArray.GetValue(0).ToString();
-            if (dataString.Contains(".fmp"))
+            // A package dropped twice is listed once.
+            if (dataString.EndsWith(".fmp") && !lvFileNames.Items.Cast<ListViewItem>().Any(i => i.Text == dataString))
             {
                 lvFileNames.Items.Add(dataString);
                 items++;
@@ -46,7 +50,7 @@ namespace FableExplorer
 
         private void btnMerge_Click(object sender, EventArgs e)
         {
-            SaveFileDialog save = new SaveFileDialog();
+            using SaveFileDialog save = new SaveFileDialog();
             save.Filter = "Fable Mod Package|*.fmp";
             if (save.ShowDialog() != DialogResult.OK)
             {

@@ -572,6 +572,7 @@ namespace FableExplorer
 					// The registry value takes precedence over the install path whenever the key
 					// opened.
 					FableDir = FableReg.GetValue("SetupPath").ToString();
+					FableReg.Close();
 				}
                 MainInstance.Show();
                 frmS.Close();
@@ -1526,21 +1527,25 @@ namespace FableExplorer
                 }
 
                 // This makes game.bin the current file for backup and restore. If game.bin failed
-                // to load, LinkRefs.Game may be null here.
+                // to load, LinkRefs.Game is null and the tree stays empty.
                 currentFile = "game.bin";
-				DisplayGameBINContents(LinkRefs.Game);
+				if (LinkRefs.Game != null)
+				{
+					DisplayGameBINContents(LinkRefs.Game);
+				}
 			}
 		}
 
 		private void mniRunFable_Click(object sender, System.EventArgs e)
 		{
 			// Asset entry views are closed before their archives are recompiled and closed
-			// underneath them.
-			for (int id = 0; id < MdiChildren.Length; id++)
+			// underneath them. The children are taken once, as each Close shortens MdiChildren.
+			Form[] children = MdiChildren;
+			for (int id = 0; id < children.Length; id++)
 			{
-				if (MdiChildren[id].GetType() == typeof(frmBIGEntryView))
+				if (children[id].GetType() == typeof(frmBIGEntryView))
 				{
-					MdiChildren[id].Close();
+					children[id].Close();
 				}
 			}
 			for (int id = 0; id < lvFiles.Items.Count; id++)
@@ -1867,12 +1872,11 @@ namespace FableExplorer
             BackupFiles tmp = new BackupFiles();
             if (FableDir != null)
             {
-                // The path is built from currentFile, which is a bare name only for preloaded
-                // items. Files opened through Open keep their full path as text, so this path will
-                // be wrong. The message shows even when FableDir is null.
-                tmp.backup(FableDir + "data\\CompiledDefs\\" + currentFile);
+                // currentFile is a bare name for preloaded items and a full path for files opened
+                // through Open, which Path.Combine keeps as it is.
+                tmp.backup(Path.Combine(FableDir + "data\\CompiledDefs\\", currentFile));
+                MessageBox.Show("File Has Been Backed Up");
             }
-            MessageBox.Show("File Has Been Backed Up");
         }
 
         private void restoreBin()
@@ -1885,9 +1889,9 @@ namespace FableExplorer
 
                     // The loaded archives are not reloaded, so the program needs a restart, as the
                     // message says.
-                    tmp.restore(FableDir + "data\\CompiledDefs\\" + currentFile);
+                    tmp.restore(Path.Combine(FableDir + "data\\CompiledDefs\\", currentFile));
+                    MessageBox.Show("File Has Been Restored, Please Restart Fable Explorer Before Doing Further Editting");
                 }
-                MessageBox.Show("File Has Been Restored, Please Restart Fable Explorer Before Doing Further Editting");
             }
             catch (Exception error)
             {
@@ -1917,6 +1921,7 @@ namespace FableExplorer
         private void displayMiscBin(MiscBINArchive mbArchive)
         {
             tvContents.BeginUpdate();
+            tvContents.Sorted = false;
             tvContents.Nodes.Clear();
             m_CurrentDisplayed = mbArchive;
             TreeNode bankNode = new TreeNode("0");
@@ -1945,6 +1950,7 @@ namespace FableExplorer
         private void displayMetDirectory(MetDirectory md)
         {
             tvContents.BeginUpdate();
+            tvContents.Sorted = false;
             tvContents.Nodes.Clear();
             m_CurrentDisplayed = md;
             string file;
