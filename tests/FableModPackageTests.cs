@@ -33,7 +33,7 @@ namespace FableExplorer.Tests
             var links = new LinkReferences();
             links.Textures = new BIGArchive(Layouts.TextureBig(Path.Combine(dir, "textures.big")));
             links.Game = GameBINTests.MakeGame(dir, out links.Names);
-            var defs = new DefinitionDB("../../../../002_FableExplorer/def.xml");
+            var defs = new DefinitionDB("../../../../FableExplorer/def.xml");
 
             var replace = new FableModPackage(Package(Path.Combine(dir, "r.fmp"), 4, "HERO"));
             replace.Apply(defs, links);

@@ -135,7 +135,7 @@ namespace FableExplorer.Tests
         [Fact]
         public void RowsReadAndWrittenBackGiveTheSameBytes()
         {
-            var defs = new DefinitionDB("../../../../002_FableExplorer/def.xml");
+            var defs = new DefinitionDB("../../../../FableExplorer/def.xml");
             var data = Concat(new byte[] { 1, 0, 2 },
                 Field("CTCGraphicAppearance", BitConverter.GetBytes(12u), BitConverter.GetBytes(1.5f)),
                 Field("CTCDescription", Encoding.ASCII.GetBytes("A hero\0")));
@@ -154,7 +154,7 @@ namespace FableExplorer.Tests
         [Fact]
         public void UnknownFieldStopsRowsAndKeepsTheRestRaw()
         {
-            var defs = new DefinitionDB("../../../../002_FableExplorer/def.xml");
+            var defs = new DefinitionDB("../../../../FableExplorer/def.xml");
             var tail = Concat(Field("CTCUnknown", new byte[] { 1, 2 }), Field("CTCHealth", new byte[5]));
             var data = Concat(new byte[3], Field("CTCHealth", BitConverter.GetBytes(-4), new byte[] { 1 }), tail);
             var rows = defs.ReadRows(data, out byte[] rest);
