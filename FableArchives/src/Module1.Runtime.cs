@@ -5,11 +5,11 @@ using System.Runtime.InteropServices;
 // start-up code calls.
 internal partial class Module1
 {
-    internal static bool ea, eb, ec, el;
-    internal static int ed;
-    internal static uint ep;
-    internal static unsafe delegate*<void>* eq;
-    internal static unsafe delegate*<void>* er;
+    internal static bool ProcessInitialized, UninitializationPending, InitializedDefaultDomain, NativeStartupDone;
+    internal static int AppDomainCount;
+    internal static uint __exit_list_size_process;
+    internal static unsafe delegate*<void>* __onexitbegin_process;
+    internal static unsafe delegate*<void>* __onexitend_process;
     internal static uint __native_dllmain_reason = uint.MaxValue;
     internal static uint __native_vcclrit_reason = uint.MaxValue;
     internal static __enative_startup_state __native_startup_state;
@@ -23,7 +23,7 @@ internal partial class Module1
     // Runs the exit functions registered for the process, last first.
     internal static unsafe void _exit_callback()
     {
-        RunExitList(eq, er);
+        RunExitList(__onexitbegin_process, __onexitend_process);
     }
 
     private static unsafe void RunExitList(delegate*<void>* begin, delegate*<void>* end)
@@ -42,51 +42,51 @@ internal partial class Module1
     }
 
     // Per-domain start-up still to do.
-    internal static bool ir()
+    internal static bool IsNotInitialized()
     {
         return Initialized == 0;
     }
 
     // Native start-up belongs to the default domain.
-    internal static bool it()
+    internal static bool IsInDefaultDomain()
     {
         return IsDefaultDomain;
     }
 
-    internal static void iw()
+    internal static void MarkDefaultDomain()
     {
         IsDefaultDomain = true;
-        ec = true;
+        InitializedDefaultDomain = true;
     }
 
-    internal static unsafe void jk(b.LanguageSupport* support)
+    internal static unsafe void MarkInitialized(CrtImplementationDetails.LanguageSupport* support)
     {
-        InitializedVtables = b.Progress.State.Completed;
-        InitializedPerProcess = b.Progress.State.Completed;
-        InitializedPerAppDomain = b.Progress.State.Completed;
+        InitializedVtables = CrtImplementationDetails.Progress.State.Completed;
+        InitializedPerProcess = CrtImplementationDetails.Progress.State.Completed;
+        InitializedPerAppDomain = CrtImplementationDetails.Progress.State.Completed;
         Initialized = 1;
-        ea = true;
-        eb = true;
+        ProcessInitialized = true;
+        UninitializationPending = true;
     }
 
-    internal static void jn()
+    internal static void MarkUninitialized()
     {
-        eb = false;
+        UninitializationPending = false;
         Initialized = 0;
     }
 
     // Keeps the lock object behind __lock_handle.
-    internal static unsafe void jz(object value)
+    internal static unsafe void AllocateLockHandle(object value)
     {
         __lock_handle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
-    internal static unsafe object ka()
+    internal static unsafe object GetLockObject()
     {
         return __lock_handle == null ? null : GCHandle.FromIntPtr(new IntPtr(__lock_handle)).Target;
     }
 
-    internal static unsafe void kb()
+    internal static unsafe void FreeLockHandle()
     {
         if (__lock_handle == null)
         {
@@ -97,7 +97,7 @@ internal partial class Module1
     }
 
     // Reads one XSEQ section as ReadTmev reads a TMEV: tag, u32 size, its bytes.
-    internal static unsafe int fe(XSEQ* @this, sbyte* data, int length)
+    internal static unsafe int ReadXseq(XSEQ* @this, sbyte* data, int length)
     {
         memset(@this, 0, 57);
         int ptr = 4;
@@ -111,18 +111,18 @@ internal partial class Module1
 
 internal enum __enative_startup_state { __uninitialized, __initializing, __initialized }
 
-internal struct bx { public int handle; }
+internal struct GcRoot { public int handle; }
 
 internal struct _EXCEPTION_POINTERS { }
 
-namespace b
+namespace CrtImplementationDetails
 {
     internal class Progress
     {
         internal enum State { NotStarted, Started, Completed }
     }
 
-    internal struct LanguageSupport { public bx root; }
+    internal struct LanguageSupport { public GcRoot root; }
 
     internal class ThisModule { }
 }

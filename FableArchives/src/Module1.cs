@@ -12,17 +12,17 @@ internal partial class Module1
     [FixedAddressValueType]
     internal static int Uninitialized;
     [FixedAddressValueType]
-    internal static b.Progress.State InitializedVtables;
+    internal static CrtImplementationDetails.Progress.State InitializedVtables;
     [FixedAddressValueType]
     internal static bool IsDefaultDomain;
     [FixedAddressValueType]
-    internal static b.Progress.State InitializedNative;
+    internal static CrtImplementationDetails.Progress.State InitializedNative;
     [FixedAddressValueType]
     internal static int Initialized;
     [FixedAddressValueType]
-    internal static b.Progress.State InitializedPerProcess;
+    internal static CrtImplementationDetails.Progress.State InitializedPerProcess;
     [FixedAddressValueType]
-    internal static b.Progress.State InitializedPerAppDomain;
+    internal static CrtImplementationDetails.Progress.State InitializedPerAppDomain;
     [FixedAddressValueType]
     internal static uint __exit_list_size_app_domain;
     [FixedAddressValueType]
@@ -341,7 +341,7 @@ internal partial class Module1
                 memcpy(temp, (void*)(((int*)@this)[4]), (uint)((((int*)@this)[5]) * 57));
                 if (((int*)@this)[4] != 0) delete((void*)(((int*)@this)[4]));
                 ((int*)@this)[4] = (int)(temp);
-                buf_pos = buf_pos + (uint)fe((XSEQ*)(((int*)@this)[4] + ((int*)@this)[5] * 57), data + buf_pos, (int)(sectionSize - buf_pos));
+                buf_pos = buf_pos + (uint)ReadXseq((XSEQ*)(((int*)@this)[4] + ((int*)@this)[5] * 57), data + buf_pos, (int)(sectionSize - buf_pos));
                 ((int*)@this)[5] = (((int*)@this)[5]) + 1;
             }
             else
@@ -1294,14 +1294,14 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsInitialization()
     {
-        bool result = (ir() && !ea) || (it() && !ec && (int)(__native_startup_state) == 0);
+        bool result = (IsNotInitialized() && !ProcessInitialized) || (IsInDefaultDomain() && !InitializedDefaultDomain && (int)(__native_startup_state) == 0);
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsUninitialization()
     {
-        bool result = eb;
+        bool result = UninitializationPending;
         return result;
     }
 
@@ -1322,34 +1322,34 @@ internal partial class Module1
 
     internal static void InitializePerProcessState()
     {
-        InitializedPerProcess = (b.Progress.State)(0);
+        InitializedPerProcess = (CrtImplementationDetails.Progress.State)(0);
     }
 
     internal static void InitializeNativeState()
     {
-        InitializedNative = (b.Progress.State)(0);
+        InitializedNative = (CrtImplementationDetails.Progress.State)(0);
     }
 
     internal static void InitializePerAppDomainState()
     {
-        InitializedPerAppDomain = (b.Progress.State)(0);
+        InitializedPerAppDomain = (CrtImplementationDetails.Progress.State)(0);
     }
 
     internal static void InitializeVtablesState()
     {
-        InitializedVtables = (b.Progress.State)(0);
+        InitializedVtables = (CrtImplementationDetails.Progress.State)(0);
     }
 
-    internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport* support)
+    internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* support)
     {
-        AssignGcRoot((bx*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        iw();
+        AssignGcRoot((GcRoot*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        MarkDefaultDomain();
     }
 
     [DebuggerStepThrough]
-    internal unsafe static void InitializeUninitializer(b.LanguageSupport* support)
+    internal unsafe static void InitializeUninitializer(CrtImplementationDetails.LanguageSupport* support)
     {
-        AssignGcRoot((bx*)support, "The C++ module failed to load during registration for the unload events.\n");
+        AssignGcRoot((GcRoot*)support, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(DomainUnload);
     }
 
@@ -1361,14 +1361,14 @@ internal partial class Module1
     internal unsafe static int UninitializeDefaultDomain(void* cookie)
     {
         _exit_callback();
-        ea = false;
-        if (el)
+        ProcessInitialized = false;
+        if (NativeStartupDone)
         {
             _cexit();
             __native_startup_state = (__enative_startup_state)(0);
-            el = false;
+            NativeStartupDone = false;
         }
-        ec = false;
+        InitializedDefaultDomain = false;
         return 0;
     }
 
@@ -1378,26 +1378,26 @@ internal partial class Module1
     {
         if (Initialized != 0 && Interlocked.Exchange(ref Uninitialized, 1) == 0)
         {
-            bool lastAppDomainUnloading = Interlocked.Decrement(ref ed) == 0;
+            bool lastAppDomainUnloading = Interlocked.Decrement(ref AppDomainCount) == 0;
             _app_exit_callback();
             if (lastAppDomainUnloading)
             {
-                jn();
+                MarkUninitialized();
             }
         }
     }
 
     [DebuggerStepThrough]
     [ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal unsafe static void Cleanup(b.LanguageSupport* support, Exception innerException)
+    internal unsafe static void Cleanup(CrtImplementationDetails.LanguageSupport* support, Exception innerException)
     {
         try
         {
-            bool lastAppDomainUnloading = Interlocked.Decrement(ref ed) == 0;
+            bool lastAppDomainUnloading = Interlocked.Decrement(ref AppDomainCount) == 0;
             UninitializeAppDomain();
             if (lastAppDomainUnloading)
             {
-                jn();
+                MarkUninitialized();
             }
         }
         catch (Exception exception)
@@ -1412,49 +1412,49 @@ internal partial class Module1
 
     [DebuggerStepThrough]
     [ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal unsafe static void LanguageSupportInitialize(b.LanguageSupport* support)
+    internal unsafe static void LanguageSupportInitialize(CrtImplementationDetails.LanguageSupport* support)
     {
         bool appDomainCountIncremented = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            AssignGcRoot((bx*)support, "The C++ module failed to load.\n");
+            AssignGcRoot((GcRoot*)support, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
             }
             finally
             {
-                Interlocked.Increment(ref ed);
+                Interlocked.Increment(ref AppDomainCount);
                 appDomainCountIncremented = true;
             }
-            jk(support);
+            MarkInitialized(support);
         }
         catch (Exception exception)
         {
             if (appDomainCountIncremented) Cleanup(support, exception);
-            ThrowModuleLoadException(GcRootToString((bx*)support), exception);
+            ThrowModuleLoadException(GcRootToString((GcRoot*)support), exception);
         }
         catch
         {
             if (appDomainCountIncremented) Cleanup(support, null);
-            ThrowModuleLoadException(GcRootToString((bx*)support), null);
+            ThrowModuleLoadException(GcRootToString((GcRoot*)support), null);
         }
     }
 
-    internal unsafe static b.LanguageSupport* ConstructLanguageSupport(b.LanguageSupport* cli_this)
+    internal unsafe static CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* cli_this)
     {
-        ConstructGcRoot((bx*)cli_this);
+        ConstructGcRoot((GcRoot*)cli_this);
         return cli_this;
     }
 
-    internal unsafe static void DestroyLanguageSupport(b.LanguageSupport* cli_this)
+    internal unsafe static void DestroyLanguageSupport(CrtImplementationDetails.LanguageSupport* cli_this)
     {
-        DestroyGcRoot((bx*)cli_this);
+        DestroyGcRoot((GcRoot*)cli_this);
     }
 
     [DebuggerStepThrough]
-    internal unsafe static bx* ConstructGcRoot(bx* t)
+    internal unsafe static GcRoot* ConstructGcRoot(GcRoot* t)
     {
         System.IntPtr gcroot_result = GCHandle.ToIntPtr(GCHandle.Alloc(null));
         *(int*)(t) = (int)(gcroot_result.ToPointer());
@@ -1462,7 +1462,7 @@ internal partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal unsafe static void DestroyGcRoot(bx* t)
+    internal unsafe static void DestroyGcRoot(GcRoot* t)
     {
         System.IntPtr value = new System.IntPtr(*(int*)(t));
         GCHandle temp = (GCHandle)(value);
@@ -1471,7 +1471,7 @@ internal partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal unsafe static bx* AssignGcRoot(bx* root, string r)
+    internal unsafe static GcRoot* AssignGcRoot(GcRoot* root, string r)
     {
         System.IntPtr value = new System.IntPtr(*(int*)(root));
         GCHandle temp = (GCHandle)(value);
@@ -1479,7 +1479,7 @@ internal partial class Module1
         return root;
     }
 
-    internal unsafe static string GcRootToString(bx* root)
+    internal unsafe static string GcRootToString(GcRoot* root)
     {
         System.IntPtr value = new System.IntPtr(*(int*)(root));
         GCHandle temp = (GCHandle)(value);
@@ -1501,14 +1501,14 @@ internal partial class Module1
     internal unsafe static void SetLockObject(object value)
     {
         __lock_handle = null;
-        jz(value);
+        AllocateLockHandle(value);
     }
 
     [DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockInitialized()
     {
-        bool result = ka() != null;
+        bool result = GetLockObject() != null;
         return result;
     }
 
@@ -1528,19 +1528,19 @@ internal partial class Module1
     internal static void RemoveLockReference()
     {
         _ref_count--;
-        if (_ref_count == 0) kb();
+        if (_ref_count == 0) FreeLockHandle();
     }
 
     [DebuggerStepThrough]
     internal static void EnterLock()
     {
-        Monitor.Enter(ka());
+        Monitor.Enter(GetLockObject());
     }
 
     [DebuggerStepThrough]
     internal static void ExitLock()
     {
-        Monitor.Exit(ka());
+        Monitor.Exit(GetLockObject());
     }
 
     [DebuggerStepThrough]
@@ -1550,7 +1550,7 @@ internal partial class Module1
         bool entered = false;
         if (IsLockInitialized())
         {
-            Monitor.Enter(ka());
+            Monitor.Enter(GetLockObject());
             entered = true;
         }
         return entered;
@@ -1563,7 +1563,7 @@ internal partial class Module1
         bool exited = false;
         if (IsLockInitialized())
         {
-            Monitor.Exit(ka());
+            Monitor.Exit(GetLockObject());
             exited = true;
         }
         return exited;
@@ -1581,7 +1581,7 @@ internal partial class Module1
     internal static void ReleaseLock()
     {
         _ref_count--;
-        if (_ref_count == 0) kb();
+        if (_ref_count == 0) FreeLockHandle();
     }
 
     [DebuggerStepThrough]
@@ -1592,9 +1592,9 @@ internal partial class Module1
         if (InitializeLock() == expected)
         {
             System.IntPtr first = Marshal.AllocHGlobal(1 << 7);
-            eq = (delegate*<void>*)(_encode_pointer(first.ToPointer()));
-            er = eq;
-            ep = 1u << 5;
+            __onexitbegin_process = (delegate*<void>*)(_encode_pointer(first.ToPointer()));
+            __onexitend_process = __onexitbegin_process;
+            __exit_list_size_process = 1u << 5;
             result = 1;
         }
         return result;
@@ -1617,7 +1617,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static System.ModuleHandle GetThisModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     [DebuggerStepThrough]
