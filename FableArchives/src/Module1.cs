@@ -1294,7 +1294,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsInitialization()
     {
-        bool result = (IsNotInitialized() && !ProcessInitialized) || (IsInDefaultDomain() && !InitializedDefaultDomain && (int)(__native_startup_state) == 0);
+        bool result = (IsNotInitialized() && !ProcessInitialized) || (IsInDefaultDomain() && !InitializedDefaultDomain && __native_startup_state == __enative_startup_state.__uninitialized);
         return result;
     }
 
@@ -1322,22 +1322,22 @@ internal partial class Module1
 
     internal static void InitializePerProcessState()
     {
-        InitializedPerProcess = (CrtImplementationDetails.Progress.State)(0);
+        InitializedPerProcess = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void InitializeNativeState()
     {
-        InitializedNative = (CrtImplementationDetails.Progress.State)(0);
+        InitializedNative = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void InitializePerAppDomainState()
     {
-        InitializedPerAppDomain = (CrtImplementationDetails.Progress.State)(0);
+        InitializedPerAppDomain = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void InitializeVtablesState()
     {
-        InitializedVtables = (CrtImplementationDetails.Progress.State)(0);
+        InitializedVtables = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* support)
@@ -1365,7 +1365,7 @@ internal partial class Module1
         if (NativeStartupDone)
         {
             _cexit();
-            __native_startup_state = (__enative_startup_state)(0);
+            __native_startup_state = __enative_startup_state.__uninitialized;
             NativeStartupDone = false;
         }
         InitializedDefaultDomain = false;
