@@ -243,14 +243,12 @@ internal partial class Module1
 
     internal static float fabsf(float _X)
     {
-        float result = (float)(fabs((double)_X));
-        return result;
+        return (float)fabs(_X);
     }
 
     internal static float abs(float _X)
     {
-        float result = fabsf(_X);
-        return result;
+        return fabsf(_X);
     }
 
     internal unsafe static D3DXVECTOR3* ConstructVector3(D3DXVECTOR3* @this)
@@ -270,21 +268,19 @@ internal partial class Module1
 
     internal unsafe static float* MatrixFloats(D3DXMATRIX* @this)
     {
-        float* result = (float*)@this;
-        return result;
+        return (float*)@this;
     }
 
     internal unsafe static D3DXQUATERNION* D3DXQuaternionIdentity(D3DXQUATERNION* pOut)
     {
-        ((float*)pOut)[2] = (float)(0F); ((float*)pOut)[1] = (float)(0F); ((float*)pOut)[0] = (float)(0F); ((float*)pOut)[3] = (float)(1F); ;
-        D3DXQUATERNION* result = pOut;
-        return result;
+        ((float*)pOut)[2] = 0F; ((float*)pOut)[1] = 0F; ((float*)pOut)[0] = 0F; ((float*)pOut)[3] = 1F;
+        return pOut;
     }
 
     internal unsafe static int ReadAmsk(AMSK* @this, sbyte* data, int length)
     {
-        memset(@this, (int)(0), 8);
-        int len = 0, i;
+        memset(@this, 0, 8);
+        int len = 0;
         len = len + 4;
         uint sectionSize = (uint)(*(int*)(data + len));
         len = len + 4;
@@ -293,8 +289,7 @@ internal partial class Module1
         ((int*)@this)[1] = (int)(@new((uint)((((int*)@this)[0]))));
         memcpy((void*)(((int*)@this)[1]), data + len, (uint)((((int*)@this)[0])));
         len = len + ((int*)@this)[0];
-        i = (int)(len);
-        return i;
+        return len;
     }
 
     internal unsafe static int WriteAmsk(AMSK* @this, sbyte* data)
@@ -311,12 +306,12 @@ internal partial class Module1
 
     internal unsafe static int ReadAobj(AOBJ* @this, sbyte* data, int length)
     {
-        memset(@this, (int)(0), 24);
-        uint buf_pos = (uint)(0);
+        memset(@this, 0, 24);
+        uint buf_pos = 0;
         buf_pos = buf_pos + 4;
-        uint sectionSize = (uint)(*(uint*)(data + buf_pos));
+        uint sectionSize = *(uint*)(data + buf_pos);
         buf_pos = buf_pos + 4;
-        uint start = (uint)(buf_pos);
+        uint start = buf_pos;
         ((int*)@this)[0] = (int)(@new((uint)(strlen(data + buf_pos) + 1)));
         strcpy((sbyte*)(((int*)@this)[0]), data + buf_pos);
         buf_pos = buf_pos + (strlen(data + buf_pos) + 1);
@@ -349,16 +344,15 @@ internal partial class Module1
                 buf_pos = buf_pos + 8 + *(uint*)(data + buf_pos + 4);
             }
         }
-        int len = (int)(buf_pos);
-        return len;
+        return (int)buf_pos;
     }
 
     internal unsafe static int WriteAobj(AOBJ* @this, sbyte* data)
     {
         int i;
-        uint buf_pos = (uint)(0);
+        uint buf_pos = 0;
         buf_pos = buf_pos + 4;
-        uint* sizeOfBuffer = (uint*)(((int*)(data + buf_pos)));
+        uint* sizeOfBuffer = (uint*)(data + buf_pos);
         buf_pos = buf_pos + 4;
         uint bufPtr;
         bufPtr = buf_pos;
@@ -375,13 +369,12 @@ internal partial class Module1
             buf_pos = buf_pos + (uint)WriteXseq((XSEQ*)(((int*)@this)[4] + i * 57), data + buf_pos);
         }
         (*sizeOfBuffer) = (uint)(buf_pos - bufPtr);
-        int len = (int)(buf_pos);
-        return len;
+        return (int)buf_pos;
     }
 
     internal unsafe static int ReadTmev(TMEV* @this, sbyte* data, int length)
     {
-        memset(@this, (int)(0), 8);
+        memset(@this, 0, 8);
         int ptr = 0;
         ptr = ptr + 4;
         ((int*)@this)[0] = *(int*)(data + ptr);
@@ -389,8 +382,7 @@ internal partial class Module1
         ((int*)@this)[1] = (int)(@new((uint)((((int*)@this)[0]))));
         memcpy((void*)(((int*)@this)[1]), data + ptr, (uint)((((int*)@this)[0])));
         ptr = ptr + ((int*)@this)[0];
-        int len = (int)(ptr);
-        return len;
+        return ptr;
     }
 
     internal unsafe static int WriteTmev(TMEV* @this, sbyte* data)
@@ -401,13 +393,12 @@ internal partial class Module1
         ptr = ptr + 4;
         memcpy(data + ptr, (void*)(((int*)@this)[1]), (uint)((((int*)@this)[0])));
         ptr = ptr + ((int*)@this)[0];
-        int len = (int)(ptr);
-        return len;
+        return ptr;
     }
 
     internal unsafe static int ReadMvec(MVEC* @this, sbyte* data, int length)
     {
-        memset(@this, (int)(0), 8);
+        memset(@this, 0, 8);
         int ptr = 0;
         ptr = ptr + 4;
         ((int*)@this)[0] = *(int*)(data + ptr);
@@ -415,8 +406,7 @@ internal partial class Module1
         ((int*)@this)[1] = (int)(@new((uint)((((int*)@this)[0]))));
         memcpy((void*)(((int*)@this)[1]), data + ptr, (uint)((((int*)@this)[0])));
         ptr = ptr + ((int*)@this)[0];
-        int len = (int)(ptr);
-        return len;
+        return ptr;
     }
 
     internal unsafe static int WriteMvec(MVEC* @this, sbyte* data)
@@ -427,13 +417,12 @@ internal partial class Module1
         ptr = ptr + 4;
         memcpy(data + ptr, (void*)(((int*)@this)[1]), (uint)((((int*)@this)[0])));
         ptr = ptr + ((int*)@this)[0];
-        int len = (int)(ptr);
-        return len;
+        return ptr;
     }
 
     internal unsafe static int ReadXalo(XALO* @this, sbyte* data, int length)
     {
-        memset(@this, (int)(0), 8);
+        memset(@this, 0, 8);
         int ptr = 0;
         ptr = ptr + 4;
         uint sectionSize = (uint)(((int*)data)[ptr / 4]);
@@ -442,8 +431,7 @@ internal partial class Module1
         ptr = ptr + 4;
         ((int*)@this)[1] = (((int*)data)[ptr / 4]);
         ptr = ptr + 4;
-        int len = (int)(ptr);
-        return len;
+        return ptr;
     }
 
     internal unsafe static int WriteXalo(XALO* @this, sbyte* data)
@@ -456,18 +444,17 @@ internal partial class Module1
         ptr = ptr + 4;
         ((int*)data)[ptr / 4] = ((int*)@this)[1];
         ptr = ptr + 4;
-        int len = (int)(ptr);
-        return len;
+        return ptr;
     }
 
     internal unsafe static int ReadHlpr(HLPR* @this, sbyte* data, int length)
     {
-        memset(@this, (int)(0), 24);
-        uint buf_pos = (uint)(0);
+        memset(@this, 0, 24);
+        uint buf_pos = 0;
         buf_pos = buf_pos + 4;
         uint sectionSize = (uint)(*(int*)(data + buf_pos));
         buf_pos = buf_pos + 4;
-        uint start = (uint)(buf_pos);
+        uint start = buf_pos;
         while (buf_pos - start < sectionSize)
         {
             if (*(int*)(data + buf_pos) == (('V' << 24) | ('E' << 16) | ('M' << 8) | ('T' << 0)))
@@ -505,8 +492,7 @@ internal partial class Module1
                 buf_pos = buf_pos + 8 + *(uint*)(data + buf_pos + 4);
             }
         }
-        int len = (int)(buf_pos);
-        return len;
+        return (int)buf_pos;
     }
 
     internal unsafe static int WriteHlpr(HLPR* @this, sbyte* data)
@@ -521,7 +507,7 @@ internal partial class Module1
         *(int*)((sbyte*)@this + 9) = (0);
         *(int*)((sbyte*)@this + 13) = (0);
         *(int*)((sbyte*)@this + 17) = (0);
-        uint buf_pos = (uint)(0);
+        uint buf_pos = 0;
         buf_pos = buf_pos + 4;
         buf_pos = buf_pos + 4;
         buf_pos = buf_pos + 4;
@@ -529,8 +515,8 @@ internal partial class Module1
         buf_pos = buf_pos + 4;
         uint sectionSize = (uint)(*(int*)(data + buf_pos));
         buf_pos = buf_pos + 4;
-        uint start = (uint)(buf_pos);
-        memcpy(@this, data + buf_pos, (uint)5);
+        uint start = buf_pos;
+        memcpy(@this, data + buf_pos, 5);
         buf_pos = buf_pos + 5;
         while (buf_pos - start < sectionSize)
         {
@@ -592,18 +578,18 @@ internal partial class Module1
     internal unsafe static int WriteCompiledAnimation(CompiledAnimation* @this, sbyte* data)
     {
         int i;
-        uint buf_pos = (uint)(0);
+        uint buf_pos = 0;
         buf_pos = buf_pos + 4;
         buf_pos = buf_pos + 4;
         buf_pos = buf_pos + 4;
         data[buf_pos] = 0;
         buf_pos = buf_pos + 1;
         buf_pos = buf_pos + 4;
-        uint* sizeOfBuffer = (uint*)(((int*)(data + buf_pos)));
+        uint* sizeOfBuffer = (uint*)(data + buf_pos);
         buf_pos = buf_pos + 4;
         uint bufPtr;
         bufPtr = buf_pos;
-        memcpy(data + buf_pos, @this, (uint)5);
+        memcpy(data + buf_pos, @this, 5);
         buf_pos = buf_pos + 5;
         for (i = 0; i < *(int*)((sbyte*)@this + 17); i++)
         {
@@ -614,8 +600,7 @@ internal partial class Module1
             buf_pos = buf_pos + (uint)WriteAobj((AOBJ*)(*(int*)((sbyte*)@this + 5) + i * 24), data + buf_pos);
         }
         (*sizeOfBuffer) = (uint)(buf_pos - bufPtr);
-        int len = (int)(buf_pos);
-        return len;
+        return (int)buf_pos;
     }
 
     internal unsafe static D3DXVECTOR3* ConstructVector3(D3DXVECTOR3* @this, float x, float y, float z)
@@ -628,8 +613,7 @@ internal partial class Module1
 
     internal unsafe static float* VectorFloats(D3DXVECTOR3* @this)
     {
-        float* result = (float*)@this;
-        return result;
+        return (float*)@this;
     }
 
     internal unsafe static D3DXMATRIX* ConstructMatrix(D3DXMATRIX* @this, float* f)
@@ -640,8 +624,7 @@ internal partial class Module1
 
     internal unsafe static float* ConstMatrixFloats(D3DXMATRIX* @this)
     {
-        float* result = (float*)@this;
-        return result;
+        return (float*)@this;
     }
 
     internal unsafe static D3DXQUATERNION* ConstructQuaternion(D3DXQUATERNION* @this, float x, float y, float z, float w)
@@ -655,15 +638,14 @@ internal partial class Module1
 
     internal unsafe static float* QuaternionFloats(D3DXQUATERNION* @this)
     {
-        float* result = (float*)@this;
-        return result;
+        return (float*)@this;
     }
 
     internal unsafe static global::Fable.ContentManagement.D3DXEXTENDEDFRAME* ConstructExtendedFrame(global::Fable.ContentManagement.D3DXEXTENDEDFRAME* @this)
     {
         ConstructFrame((_D3DXFRAME*)@this);
         ConstructMatrix((D3DXMATRIX*)((sbyte*)@this + 96));
-        memset(@this, (int)(0), 176);
+        memset(@this, 0, 176);
         return @this;
     }
 
@@ -688,8 +670,7 @@ internal partial class Module1
         int value = ((int*)@this)[0] & 0x7FF;
         if (value > 1023)
             value -= 2048;
-        float result = (float)(value / 1023.0);
-        return result;
+        return (float)(value / 1023.0);
     }
 
     internal unsafe static float UnpackY(PackedXYZ* @this)
@@ -697,8 +678,7 @@ internal partial class Module1
         int value = (((int*)@this)[0] >> 11) & 0x7FF;
         if (value > 1023)
             value -= 2048;
-        float result = (float)(value / 1023.0);
-        return result;
+        return (float)(value / 1023.0);
     }
 
     internal unsafe static float UnpackZ(PackedXYZ* @this)
@@ -706,13 +686,12 @@ internal partial class Module1
         int value = (((int*)@this)[0] >> 22) & 0x3FF;
         if (value > 511)
             value -= 1024;
-        float result = (float)(value / 511.0);
-        return result;
+        return (float)(value / 511.0);
     }
 
     internal unsafe static SUBM* ConstructSubm(SUBM* @this)
     {
-        memset(@this, (int)(0), 124);
+        memset(@this, 0, 124);
         return @this;
     }
 
@@ -748,18 +727,18 @@ internal partial class Module1
             int nVerts = ((int*)@this)[9];
             for (i = 0; i < nVerts; i++)
             {
-                vertices[i].x = UnpackX((PackedXYZ*)(&verts[i].x));
-                vertices[i].y = UnpackY((PackedXYZ*)(&verts[i].x));
-                vertices[i].z = UnpackZ((PackedXYZ*)(&verts[i].x));
+                vertices[i].x = UnpackX(&verts[i].x);
+                vertices[i].y = UnpackY(&verts[i].x);
+                vertices[i].z = UnpackZ(&verts[i].x);
                 vertices[i].x *= ((float*)@this)[17];
                 vertices[i].y *= ((float*)@this)[18];
                 vertices[i].z *= ((float*)@this)[19];
                 vertices[i].x += ((float*)@this)[21];
                 vertices[i].y += ((float*)@this)[22];
                 vertices[i].z += ((float*)@this)[23];
-                vertices[i].nx = UnpackX((PackedXYZ*)(&verts[i].nx));
-                vertices[i].ny = UnpackY((PackedXYZ*)(&verts[i].nx));
-                vertices[i].nz = UnpackZ((PackedXYZ*)(&verts[i].nx));
+                vertices[i].nx = UnpackX(&verts[i].nx);
+                vertices[i].ny = UnpackY(&verts[i].nx);
+                vertices[i].nz = UnpackZ(&verts[i].nx);
                 vertices[i].u = S11e4ToFloat(&verts[i].u);
                 vertices[i].v = S11e4ToFloat(&verts[i].v);
             }
@@ -770,18 +749,18 @@ internal partial class Module1
             int nVerts = ((int*)@this)[9];
             for (i = 0; i < nVerts; i++)
             {
-                vertices[i].x = UnpackX((PackedXYZ*)(&verts[i].XYZ));
-                vertices[i].y = UnpackY((PackedXYZ*)(&verts[i].XYZ));
-                vertices[i].z = UnpackZ((PackedXYZ*)(&verts[i].XYZ));
+                vertices[i].x = UnpackX(&verts[i].XYZ);
+                vertices[i].y = UnpackY(&verts[i].XYZ);
+                vertices[i].z = UnpackZ(&verts[i].XYZ);
                 vertices[i].x *= ((float*)@this)[17];
                 vertices[i].y *= ((float*)@this)[18];
                 vertices[i].z *= ((float*)@this)[19];
                 vertices[i].x += ((float*)@this)[21];
                 vertices[i].y += ((float*)@this)[22];
                 vertices[i].z += ((float*)@this)[23];
-                vertices[i].nx = UnpackX((PackedXYZ*)(&verts[i].nX));
-                vertices[i].ny = UnpackY((PackedXYZ*)(&verts[i].nX));
-                vertices[i].nz = UnpackZ((PackedXYZ*)(&verts[i].nX));
+                vertices[i].nx = UnpackX(&verts[i].nX);
+                vertices[i].ny = UnpackY(&verts[i].nX);
+                vertices[i].nz = UnpackZ(&verts[i].nX);
                 vertices[i].u = S11e4ToFloat(&verts[i].u);
                 vertices[i].v = S11e4ToFloat(&verts[i].v);
             }
@@ -792,18 +771,18 @@ internal partial class Module1
             int nVerts = ((int*)@this)[9];
             for (i = 0; i < nVerts; i++)
             {
-                vertices[i].x = UnpackX((PackedXYZ*)(&verts[i].XYZ));
-                vertices[i].y = UnpackY((PackedXYZ*)(&verts[i].XYZ));
-                vertices[i].z = UnpackZ((PackedXYZ*)(&verts[i].XYZ));
+                vertices[i].x = UnpackX(&verts[i].XYZ);
+                vertices[i].y = UnpackY(&verts[i].XYZ);
+                vertices[i].z = UnpackZ(&verts[i].XYZ);
                 vertices[i].x *= ((float*)@this)[17];
                 vertices[i].y *= ((float*)@this)[18];
                 vertices[i].z *= ((float*)@this)[19];
                 vertices[i].x += ((float*)@this)[21];
                 vertices[i].y += ((float*)@this)[22];
                 vertices[i].z += ((float*)@this)[23];
-                vertices[i].nx = UnpackX((PackedXYZ*)(&verts[i].nX));
-                vertices[i].ny = UnpackY((PackedXYZ*)(&verts[i].nX));
-                vertices[i].nz = UnpackZ((PackedXYZ*)(&verts[i].nX));
+                vertices[i].nx = UnpackX(&verts[i].nX);
+                vertices[i].ny = UnpackY(&verts[i].nX);
+                vertices[i].nz = UnpackZ(&verts[i].nX);
                 vertices[i].u = S11e4ToFloat(&verts[i].u);
                 vertices[i].v = S11e4ToFloat(&verts[i].v);
             }
@@ -823,9 +802,9 @@ internal partial class Module1
                 vertices[i].x += ((float*)@this)[21];
                 vertices[i].y += ((float*)@this)[22];
                 vertices[i].z += ((float*)@this)[23];
-                vertices[i].nx = UnpackX((PackedXYZ*)(&verts[i].nX));
-                vertices[i].ny = UnpackY((PackedXYZ*)(&verts[i].nX));
-                vertices[i].nz = UnpackZ((PackedXYZ*)(&verts[i].nX));
+                vertices[i].nx = UnpackX(&verts[i].nX);
+                vertices[i].ny = UnpackY(&verts[i].nX);
+                vertices[i].nz = UnpackZ(&verts[i].nX);
                 vertices[i].u = S11e4ToFloat(&verts[i].u);
                 vertices[i].v = S11e4ToFloat(&verts[i].v);
             }
@@ -836,18 +815,18 @@ internal partial class Module1
             int nVerts = ((int*)@this)[9];
             for (i = 0; i < nVerts; i++)
             {
-                vertices[i].x = UnpackX((PackedXYZ*)(&verts[i].XYZ));
-                vertices[i].y = UnpackY((PackedXYZ*)(&verts[i].XYZ));
-                vertices[i].z = UnpackZ((PackedXYZ*)(&verts[i].XYZ));
+                vertices[i].x = UnpackX(&verts[i].XYZ);
+                vertices[i].y = UnpackY(&verts[i].XYZ);
+                vertices[i].z = UnpackZ(&verts[i].XYZ);
                 vertices[i].x *= ((float*)@this)[17];
                 vertices[i].y *= ((float*)@this)[18];
                 vertices[i].z *= ((float*)@this)[19];
                 vertices[i].x += ((float*)@this)[21];
                 vertices[i].y += ((float*)@this)[22];
                 vertices[i].z += ((float*)@this)[23];
-                vertices[i].nx = UnpackX((PackedXYZ*)(&verts[i].nX));
-                vertices[i].ny = UnpackY((PackedXYZ*)(&verts[i].nX));
-                vertices[i].nz = UnpackZ((PackedXYZ*)(&verts[i].nX));
+                vertices[i].nx = UnpackX(&verts[i].nX);
+                vertices[i].ny = UnpackY(&verts[i].nX);
+                vertices[i].nz = UnpackZ(&verts[i].nX);
                 vertices[i].u = S11e4ToFloat(&verts[i].u);
                 vertices[i].v = S11e4ToFloat(&verts[i].v);
             }
@@ -867,9 +846,9 @@ internal partial class Module1
                 vertices[i].x += ((float*)@this)[21];
                 vertices[i].y += ((float*)@this)[22];
                 vertices[i].z += ((float*)@this)[23];
-                vertices[i].nx = UnpackX((PackedXYZ*)(&verts[i].nX));
-                vertices[i].ny = UnpackY((PackedXYZ*)(&verts[i].nX));
-                vertices[i].nz = UnpackZ((PackedXYZ*)(&verts[i].nX));
+                vertices[i].nx = UnpackX(&verts[i].nX);
+                vertices[i].ny = UnpackY(&verts[i].nX);
+                vertices[i].nz = UnpackZ(&verts[i].nX);
                 vertices[i].u = S11e4ToFloat(&verts[i].u);
                 vertices[i].v = S11e4ToFloat(&verts[i].v);
             }
@@ -934,9 +913,9 @@ internal partial class Module1
                 vertices[i].x += ((float*)@this)[21];
                 vertices[i].y += ((float*)@this)[22];
                 vertices[i].z += ((float*)@this)[23];
-                vertices[i].nx = UnpackX((PackedXYZ*)(&verts[i].nX));
-                vertices[i].ny = UnpackY((PackedXYZ*)(&verts[i].nX));
-                vertices[i].nz = UnpackZ((PackedXYZ*)(&verts[i].nX));
+                vertices[i].nx = UnpackX(&verts[i].nX);
+                vertices[i].ny = UnpackY(&verts[i].nX);
+                vertices[i].nz = UnpackZ(&verts[i].nX);
                 vertices[i].u = S11e4ToFloat(&verts[i].u);
                 vertices[i].v = S11e4ToFloat(&verts[i].v);
             }
@@ -1064,8 +1043,7 @@ internal partial class Module1
             else if (ret[i] == '#')
                 ret[i] = (sbyte)'_';
         }
-        sbyte* result = ret;
-        return result;
+        return ret;
     }
 
     internal unsafe static sbyte* StringFromXFileString(sbyte* src)
@@ -1088,13 +1066,12 @@ internal partial class Module1
             if (ret[i] == '-')
                 ret[i] = (sbyte)' ';
         }
-        sbyte* result = ret;
-        return result;
+        return ret;
     }
 
     internal unsafe static global::Fable.ContentManagement.ModelSubHeader* ConstructModelSubHeader(global::Fable.ContentManagement.ModelSubHeader* @this, sbyte* data)
     {
-        memset(@this, (int)(0), 64);
+        memset(@this, 0, 64);
         int ptr = 0;
         memcpy(@this, data + ptr, 48);
         ptr = ptr + 48;
@@ -1117,14 +1094,12 @@ internal partial class Module1
 
     internal static float sqrtf(float _X)
     {
-        float result = (float)(sqrt((double)_X));
-        return result;
+        return (float)sqrt((double)_X);
     }
 
     internal static float sqrt(float _X)
     {
-        float result = sqrtf(_X);
-        return result;
+        return sqrtf(_X);
     }
 
     internal unsafe static D3DXVECTOR4* ConstructVector4(D3DXVECTOR4* @this)
@@ -1135,8 +1110,7 @@ internal partial class Module1
     internal unsafe static D3DXVECTOR3* AddVectors(D3DXVECTOR3* v1, D3DXVECTOR3* result, D3DXVECTOR3* v2)
     {
         ConstructVector3(result, (float)(((Single*)v1)[0] + ((Single*)v2)[0]), (float)(((Single*)v1)[1] + ((Single*)v2)[1]), (float)(((Single*)v1)[2] + ((Single*)v2)[2]));
-        D3DXVECTOR3* func_result = result;
-        return func_result;
+        return result;
     }
 
     internal unsafe static D3DXVECTOR3* DivideVector(D3DXVECTOR3* v, D3DXVECTOR3* result, float val)
@@ -1144,15 +1118,13 @@ internal partial class Module1
         float fact;
         fact = (float)(1.0 / val);
         ConstructVector3(result, (float)(((Single*)v)[0] * fact), (float)(((Single*)v)[1] * fact), (float)(((Single*)v)[2] * fact));
-        D3DXVECTOR3* func_result = result;
-        return func_result;
+        return result;
     }
 
     internal unsafe static D3DXMATRIX* D3DXMatrixIdentity(D3DXMATRIX* pOut)
     {
-        ((float*)pOut)[14] = (float)(0F); ((float*)pOut)[13] = (float)(0F); ((float*)pOut)[12] = (float)(0F); ((float*)pOut)[11] = (float)(0F); ((float*)pOut)[9] = (float)(0F); ((float*)pOut)[8] = (float)(0F); ((float*)pOut)[7] = (float)(0F); ((float*)pOut)[6] = (float)(0F); ((float*)pOut)[4] = (float)(0F); ((float*)pOut)[3] = (float)(0F); ((float*)pOut)[2] = (float)(0F); ((float*)pOut)[1] = (float)(0F); ((float*)pOut)[15] = (float)(1F); ((float*)pOut)[10] = (float)(1F); ((float*)pOut)[5] = (float)(1F); ((float*)pOut)[0] = (float)(1F);
-        D3DXMATRIX* t = pOut;
-        return t;
+        ((float*)pOut)[14] = 0F; ((float*)pOut)[13] = 0F; ((float*)pOut)[12] = 0F; ((float*)pOut)[11] = 0F; ((float*)pOut)[9] = 0F; ((float*)pOut)[8] = 0F; ((float*)pOut)[7] = 0F; ((float*)pOut)[6] = 0F; ((float*)pOut)[4] = 0F; ((float*)pOut)[3] = 0F; ((float*)pOut)[2] = 0F; ((float*)pOut)[1] = 0F; ((float*)pOut)[15] = 1F; ((float*)pOut)[10] = 1F; ((float*)pOut)[5] = 1F; ((float*)pOut)[0] = 1F;
+        return pOut;
     }
 
     internal unsafe static void FloatToS11e4(s11e4* temp, float fp)
@@ -1201,14 +1173,12 @@ internal partial class Module1
 
     internal unsafe static int DestroyFrame(global::Fable.ContentManagement.AllocateHierarchy* @this, _D3DXFRAME* pFrameToFree)
     {
-        int func_result = 0;
-        return func_result;
+        return 0;
     }
 
     internal unsafe static int DestroyMeshContainer(global::Fable.ContentManagement.AllocateHierarchy* @this, _D3DXMESHCONTAINER* pMeshContainerToFree)
     {
-        int func_result = 0;
-        return func_result;
+        return 0;
     }
 
     internal unsafe static ID3DXAllocateHierarchy* ConstructAllocateHierarchy(ID3DXAllocateHierarchy* @this)
@@ -1218,8 +1188,7 @@ internal partial class Module1
 
     internal static double pow(double _X, int _Y)
     {
-        double result = PowInt(_X, _Y);
-        return result;
+        return PowInt(_X, _Y);
     }
 
     internal static double PowInt(double _X, int _Y)
@@ -1249,29 +1218,25 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInDllMain()
     {
-        bool result = __native_dllmain_reason != uint.MaxValue;
-        return result;
+        return __native_dllmain_reason != uint.MaxValue;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInProcessAttach()
     {
-        bool result = __native_dllmain_reason == 1;
-        return result;
+        return __native_dllmain_reason == 1;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInProcessDetach()
     {
-        bool result = __native_dllmain_reason == 0;
-        return result;
+        return __native_dllmain_reason == 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInVcclrit()
     {
-        bool result = __native_vcclrit_reason != uint.MaxValue;
-        return result;
+        return __native_vcclrit_reason != uint.MaxValue;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1281,8 +1246,7 @@ internal partial class Module1
             return true;
         if (__native_vcclrit_reason != uint.MaxValue)
             return true;
-        bool result = __native_dllmain_reason != 1 && __native_dllmain_reason != 0;
-        return result;
+        return __native_dllmain_reason != 1 && __native_dllmain_reason != 0;
     }
 
     internal unsafe static int DoNothing(void* cookie)
@@ -1294,15 +1258,13 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsInitialization()
     {
-        bool result = (IsNotInitialized() && !ProcessInitialized) || (IsInDefaultDomain() && !InitializedDefaultDomain && __native_startup_state == __enative_startup_state.__uninitialized);
-        return result;
+        return (IsNotInitialized() && !ProcessInitialized) || (IsInDefaultDomain() && !InitializedDefaultDomain && __native_startup_state == __enative_startup_state.__uninitialized);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsUninitialization()
     {
-        bool result = UninitializationPending;
-        return result;
+        return UninitializationPending;
     }
 
     internal static void InitializeInitialized()
@@ -1508,8 +1470,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockInitialized()
     {
-        bool result = GetLockObject() != null;
-        return result;
+        return GetLockObject() != null;
     }
 
     [DebuggerStepThrough]
