@@ -57,8 +57,8 @@ namespace FableExplorer
 		private System.Windows.Forms.ContextMenu cmBBBArchives;
 		private System.Windows.Forms.MenuItem mniBBBRecompile;
 		private System.Windows.Forms.MenuItem mniBBBClose;
-		private System.Windows.Forms.MenuItem menuItem1;
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem mniSearch;
+		private System.Windows.Forms.MenuItem mniMergeFMP;
 		private System.Windows.Forms.MenuItem mniNamesBINBackup;
 		private System.Windows.Forms.MenuItem mniNamesBINRestore;
 		private System.Windows.Forms.MenuItem mniGameBINBackup;
@@ -110,12 +110,12 @@ namespace FableExplorer
 			this.mniOpen = new System.Windows.Forms.MenuItem();
 			this.mniCreateFMP = new System.Windows.Forms.MenuItem();
 			this.mniLoadFMP = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.mniMergeFMP = new System.Windows.Forms.MenuItem();
 			this.mniOptions = new System.Windows.Forms.MenuItem();
 			this.mniOptionsReload = new System.Windows.Forms.MenuItem();
 			this.mniActions = new System.Windows.Forms.MenuItem();
 			this.mniRunFable = new System.Windows.Forms.MenuItem();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.mniSearch = new System.Windows.Forms.MenuItem();
 			this.pnlLeft = new System.Windows.Forms.Panel();
 			this.tvContents = new System.Windows.Forms.TreeView();
 			this.spltLeftCenter = new System.Windows.Forms.Splitter();
@@ -154,7 +154,7 @@ namespace FableExplorer
 																				   this.mniFile,
 																				   this.mniOptions,
 																				   this.mniActions,
-																				   this.menuItem1});
+																				   this.mniSearch});
 			// 
 			// mniFile
 			// 
@@ -163,7 +163,7 @@ namespace FableExplorer
 																					this.mniOpen,
 																					this.mniCreateFMP,
 																					this.mniLoadFMP,
-																					this.menuItem2});
+																					this.mniMergeFMP});
 			this.mniFile.Text = "File";
 			// 
 			// mniOpen
@@ -184,11 +184,11 @@ namespace FableExplorer
 			this.mniLoadFMP.Text = "Load Fable Mod Package";
 			this.mniLoadFMP.Click += new System.EventHandler(this.mniLoadFMP_Click);
 			// 
-			// menuItem2
+			// mniMergeFMP
 			// 
-			this.menuItem2.Index = 3;
-			this.menuItem2.Text = "Merge Fable Mod Packages";
-			this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
+			this.mniMergeFMP.Index = 3;
+			this.mniMergeFMP.Text = "Merge Fable Mod Packages";
+			this.mniMergeFMP.Click += new System.EventHandler(this.mniMergeFMP_Click);
 			// 
 			// mniOptions
 			// 
@@ -216,11 +216,11 @@ namespace FableExplorer
 			this.mniRunFable.Text = "Save Mods and Run Fable";
 			this.mniRunFable.Click += new System.EventHandler(this.mniRunFable_Click);
 			// 
-			// menuItem1
+			// mniSearch
 			// 
-			this.menuItem1.Index = 3;
-			this.menuItem1.Text = "&Search";
-			this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
+			this.mniSearch.Index = 3;
+			this.mniSearch.Text = "&Search";
+			this.mniSearch.Click += new System.EventHandler(this.mniSearch_Click);
 			// 
 			// pnlLeft
 			// 
@@ -759,11 +759,10 @@ namespace FableExplorer
 			tvContents.BeginUpdate();
 			tvContents.Sorted = false;
 			tvContents.Nodes.Clear();
-			BIGArchive bigArchive = archive;
-			m_CurrentDisplayed = bigArchive;
-			for (int id = 0; id < bigArchive.Count; id++)
+			m_CurrentDisplayed = archive;
+			for (int id = 0; id < archive.Count; id++)
 			{
-				BIGBank bank = bigArchive[id];
+				BIGBank bank = archive[id];
 				TreeNode bankNode = new TreeNode(bank.Name);
 				bankNode.Tag = bank;
 				TreeNode[] entryNodes = new TreeNode[bank.EntryCount];
@@ -1584,14 +1583,14 @@ namespace FableExplorer
 					BBBArchive bbbArch = (BBBArchive)lvFiles.Items[id].Tag;
 					if (bbbArch.HasBeenModified)
 					{
-						((BBBArchive)bbbArch).Recompile(bbbArch.OriginalFileName + "x");
-						((BBBArchive)bbbArch).Close();
+						bbbArch.Recompile(bbbArch.OriginalFileName + "x");
+						bbbArch.Close();
 						File.Delete(bbbArch.OriginalFileName);
 						File.Move(bbbArch.OriginalFileName + "x", bbbArch.OriginalFileName);
 					}
 					else
 					{
-						((BBBArchive)bbbArch).Close();
+						bbbArch.Close();
 
 					}
 
@@ -1808,7 +1807,7 @@ namespace FableExplorer
 			}
 		}
 
-		private void menuItem1_Click(object sender, System.EventArgs e)
+		private void mniSearch_Click(object sender, System.EventArgs e)
 		{
             // Only one search window is kept. A disposed one is replaced, and a live one is
             // restored and brought forward.
@@ -1850,7 +1849,7 @@ namespace FableExplorer
             }
         }
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void mniMergeFMP_Click(object sender, System.EventArgs e)
 		{
 			frmFableModPackageMerge frm = new frmFableModPackageMerge();
 			frm.MdiParent = this;
