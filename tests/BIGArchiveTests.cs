@@ -22,7 +22,7 @@ namespace FableExplorer.Tests
             Assert.Equal(new[] { "a.tga" }, one.DevSources);
             Assert.Equal(new byte[] { 9, 8 }, one.SubHeader);
             Assert.Equal(new byte[] { 1, 2, 3 }, one.Data);
-            Assert.Equal(2u, main.get_Entries(1).Type);
+            Assert.Equal(2u, main[1].Type);
             Assert.Equal("second entry", System.Text.Encoding.ASCII.GetString(main.FindEntryByID(4).Data));
             Assert.Equal(new byte[] { 7 }, big[1][0].Data);
             Assert.False(big.HasBeenModified);

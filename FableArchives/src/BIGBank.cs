@@ -54,10 +54,6 @@ namespace Fable.Archives {
             get { return m_Entries[index]; }
         }
 
-        public AssetEntry get_Entries(int index) {
-            return m_Entries[index];
-        }
-
         public void AddEntry(AssetEntry entry) {
             m_Entries.Add(entry);
         }

@@ -58,7 +58,7 @@ namespace FableExplorer
             }
             string file = save.FileName;
             BackupFiles bf = new BackupFiles();
-            Fable.ContentManagement.FableModPackage mod = new Fable.ContentManagement.FableModPackage();
+            FableModPackage mod = new FableModPackage();
             for (int i = 0; i < items; i++)
             {
                 string dir = Path.GetDirectoryName(lvFileNames.Items[i].Text);
@@ -82,21 +82,21 @@ namespace FableExplorer
                 {
                     if (files[y].EndsWith(".fmp"))
                     {
-                        Fable.ContentManagement.FableModPackage split2 = new Fable.ContentManagement.FableModPackage(files[y]);
-                        for (int x = 0; x < split2.Archive.Count; x++)
+                        FableModPackage package = new FableModPackage(files[y]);
+                        for (int x = 0; x < package.Archive.Count; x++)
                         {
                             // Banks are matched by name, so entries from every package with that
                             // bank name are appended to one bank.
-                            Fable.Archives.BIGBank bank = (Fable.Archives.BIGBank)mod.Archive.FindBankByName(split2.Archive[x].Name);
+                            BIGBank bank = mod.Archive.FindBankByName(package.Archive[x].Name);
                             if (bank == null)
                             {
                                 // A new bank keeps the source bank's ID and block size.
-                                bank = new Fable.Archives.BIGBank(split2.Archive[x].Name, split2.Archive[x].ID, split2.Archive[x].BlockSize, mod.Archive);
+                                bank = new BIGBank(package.Archive[x].Name, package.Archive[x].ID, package.Archive[x].BlockSize, mod.Archive);
 
                             }
-                            for (int xx = 0; xx < split2.Archive[x].EntryCount; xx++)
+                            for (int xx = 0; xx < package.Archive[x].EntryCount; xx++)
                             {
-                                bank.AddEntry(new Fable.Archives.AssetEntry(split2.Archive[x].get_Entries(xx), bank));
+                                bank.AddEntry(new AssetEntry(package.Archive[x][xx], bank));
                             }
                         }
                     }
