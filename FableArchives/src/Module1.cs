@@ -294,14 +294,12 @@ internal partial class Module1
 
     internal unsafe static int WriteAmsk(AMSK* @this, sbyte* data)
     {
-        int len = 0;
-        return len;
+        return 0;
     }
 
     internal unsafe static int WriteXseq(XSEQ* @this, sbyte* data)
     {
-        int len = 0;
-        return len;
+        return 0;
     }
 
     internal unsafe static int ReadAobj(AOBJ* @this, sbyte* data, int length)
@@ -497,8 +495,7 @@ internal partial class Module1
 
     internal unsafe static int WriteHlpr(HLPR* @this, sbyte* data)
     {
-        int len = 0;
-        return len;
+        return 0;
     }
 
     internal unsafe static CompiledAnimation* ConstructCompiledAnimation(CompiledAnimation* @this, sbyte* data, int length)
